@@ -27,19 +27,19 @@ namespace TORTALIX
         private static ArrayList game_librarys = new ArrayList(); //游戏库路径列表
         private static RegistryKey steamKey = Registry.CurrentUser;    //注册表访问
 
-        //通过Appdata修改指定文件
+        //通过Steam修改指定文件
         public async Task<object> Interface_Edit_From_Steam(object[] input)
         {
             // Task.Delay(0) completes at once, so the file work still runs synchronously on the
             // caller's thread.
             await Task.Delay(0);
-            return Alter_Config_From_Appdata(input[0].ToString());
+            return Alter_Config_From_Steam(input[0].ToString());
         }
-        //通过Steam修改指定文件
+        //通过Appdata修改指定文件
         public async Task<object> Interface_Edit_From_Appdata(object[] input)
         {
             await Task.Delay(0);
-            return Alter_Config_From_Steam(input[0].ToString());
+            return Alter_Config_From_Appdata(input[0].ToString());
         }
 
         //通过全路径修改指定文件

@@ -1,0 +1,41 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+
+namespace VRWalker.Tests
+{
+    /// <summary>Calls a host-facing method the way edge-js does: create the class, invoke Task&lt;object&gt; Method(object[]).</summary>
+    static class Host
+    {
+        public static object Call(string typeName, string assemblyName, string method, params object[] input)
+        {
+            Type type = Assembly.Load(assemblyName).GetType(typeName, true);
+            object instance = Activator.CreateInstance(type, true);
+            MethodInfo m = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
+            object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { input };
+            return ((Task<object>)m.Invoke(instance, args)).Result;
+        }
+
+        public static string RunFolder => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "run"));
+
+        /// <summary>Starts a program of the run folder under Mono, in the given working folder.</summary>
+        public static Process Start(string exe, string args, string workdir)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(RunFolder, exe) + "\" " + args)
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = workdir,
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(info);
+        }
+
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "vrwalker-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
