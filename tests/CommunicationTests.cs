@@ -8,6 +8,7 @@ using Xunit;
 
 namespace VRWalker.Tests
 {
+    [Collection("working folder")]
     public class CommunicationTests
     {
         const string Fun = "Communication.Fun";

@@ -1,0 +1,59 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace VRWalker.Tests
+{
+    [Collection("working folder")]
+    public class SharedMemoryTests
+    {
+        static string Block(string name) => Path.Combine("/dev/shm", name);
+
+        [Fact]
+        public void Runtime_Debugging_writes_SHOW_into_a_block_that_exists_and_reports_when_none_does()
+        {
+            File.Delete(Block("RENRITRO_Debugging"));
+            Process p = Host.Start("Runtime_Debugging.exe", "", Host.RunFolder);
+            p.StandardInput.Close();
+            Assert.Equal("Unable to detect GalbeRio", p.StandardOutput.ReadLine());
+            p.WaitForExit();
+
+            File.WriteAllBytes(Block("RENRITRO_Debugging"), new byte[1024]);
+            p = Host.Start("Runtime_Debugging.exe", "", Host.RunFolder);
+            p.WaitForExit();
+            byte[] block = File.ReadAllBytes(Block("RENRITRO_Debugging"));
+            Assert.Equal("SHOW\0", System.Text.Encoding.ASCII.GetString(block, 0, 5));
+            File.Delete(Block("RENRITRO_Debugging"));
+        }
+
+        [Fact]
+        public void IC_card_is_read_through_the_started_IC_Server()
+        {
+            string card = Path.Combine(Host.TempDir(), "card.txt");
+            File.WriteAllLines(card, new[] { "serial AB12CD", "key FFFFFFFFFFFF" });
+            Environment.SetEnvironmentVariable("IC_CARD_FILE", card);
+            File.Delete(Block("IC_Server_Memory"));
+            Directory.SetCurrentDirectory(Host.RunFolder);
+            try
+            {
+                // No block yet: "0".
+                Assert.Equal("0", Host.Call("TORTALIX.Fun", "TORTALIX_IC", "Interface_Read_IC_Card_Fun"));
+                Assert.Equal(0, Host.Call("TORTALIX.Fun", "TORTALIX_IC", "Interface_IC_Server_Open_Fun"));
+                object read = "0";
+                for (int i = 0; i < 20 && read.Equals("0"); i++)
+                {
+                    Thread.Sleep(200);
+                    read = Host.Call("TORTALIX.Fun", "TORTALIX_IC", "Interface_Read_IC_Card_Fun");
+                }
+                Assert.Equal("AB12CD", read);
+            }
+            finally
+            {
+                Process.Start("pkill", "-f IC_Server.exe").WaitForExit();
+                Environment.SetEnvironmentVariable("IC_CARD_FILE", null);
+            }
+        }
+    }
+}
