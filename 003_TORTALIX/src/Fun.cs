@@ -15,6 +15,7 @@ using System.Globalization;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using Microsoft.Win32;
+using VR_Runtime;
 
 
 namespace TORTALIX
