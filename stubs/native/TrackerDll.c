@@ -31,12 +31,12 @@ static int find(const char *key, char *rest, size_t len)
     return found;
 }
 
+/* Some callers declare Init with no argument, so the error argument is not written. */
 int Init(int *error)
 {
     FILE *f = open_file();
-    if (!f) { *error = 1; return 0; }
+    if (!f) return 0;
     fclose(f);
-    *error = 0;
     return 1;
 }
 

@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Management;
 using Nefarius.ViGEm.Client.Targets.Xbox360;
 using Nefarius.ViGEm.Client.Targets;
-using Nefarius.ViGEm.Client.Targets.DualShock4;
 
 namespace GalbeRio
 {

@@ -1,5 +1,5 @@
 using GalbeRio.Runtime;
-using Openvr_Driver;
+using static GalbeRio.Openvr_Driver;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

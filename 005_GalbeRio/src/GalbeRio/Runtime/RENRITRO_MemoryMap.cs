@@ -1,4 +1,3 @@
-using MmTimerNet;
 using SharpDX.XInput;
 using Nefarius.ViGEm.Client;
 using System;

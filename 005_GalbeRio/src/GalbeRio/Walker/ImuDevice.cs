@@ -59,6 +59,20 @@ namespace GalbeRio.Walker
         [DllImport("common_interface.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int Interface_Get_Walk_Mini_USB_Count();
 
+        /// <summary>
+        /// Reads both foot sensors: three acceleration axes and the battery of each. Returns -1
+        /// when the read fails.
+        /// </summary>
+        [DllImport("common_interface.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern int GET_WR_SENSORS_Data(ref short imu0ax, ref short imu0ay, ref short imu0az, ref int battery1, ref short imu1ax, ref short imu1ay, ref short imu1az, ref int battery2);
+
+        /// <summary>
+        /// Reads the waist module: its yaw (1024 units a turn), its front/back tilt, whether it is
+        /// there (1) and its battery. Returns -1 when the read fails.
+        /// </summary>
+        [DllImport("common_interface.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern int GET_C_SENSORS_Data(ref short yaw, ref short fb, ref int waist_state, ref int battery);
+
 
 
 
@@ -101,8 +115,8 @@ namespace GalbeRio.Walker
         public delegate void BodyDataHandler(object sencer, BodyEventArgs e);
         public event BodyDataHandler DataReceived;
 
-        public int battery1 = 0;
-        public int battrey2 = 0;
+        public static int battery1 = 0;
+        public static int battrey2 = 0;
         public BodyEventArgs bodyEventArgs = new BodyEventArgs();
 
         /// <summary>
@@ -177,5 +191,53 @@ namespace GalbeRio.Walker
 
         public static int Steo_Speed_K = 1;
         public static bool SIT_DOWN = false;
+
+        /// <summary>
+        /// Waist module readings: front/back tilt, battery, whether the module is there; flag is set
+        /// after each foot read.
+        /// </summary>
+        public static short FB = 0;
+        public static int fb_data = 0;
+        public static int battrey_Back = 0;
+        public static bool Waist_mode = false;
+        public static bool flag = false;
+
+        /// <summary>
+        /// Front and back tilt thresholds and the yaw calibration offset from DevicesConfig.xml.
+        /// </summary>
+        public static int setfront = 65;
+        public static int setback = 55;
+        public static int yaw_offset = 0;
+
+        /// <summary>
+        /// Picks the sensor mode from the number of walker USB receivers: none gives 2 (no walker,
+        /// no sensor thread), one gives 0 (wired), two or more give 1 (wireless). Then loads the
+        /// thresholds.
+        /// </summary>
+        public static void checkMode()
+        {
+            int count = Interface_Get_Walk_Mini_USB_Count();
+            mode = count <= 0 ? 2 : count == 1 ? 0 : 1;
+            change_fb();
+        }
+
+        /// <summary>
+        /// Reloads setfront, setback and yaw from DevicesConfig.xml after they were saved; a
+        /// missing file or value keeps what was there.
+        /// </summary>
+        public static void change_fb()
+        {
+            try
+            {
+                var doc = new System.Xml.XmlDocument();
+                doc.Load(GalbeRio.Window.MainForm.devicesConfigPatch);
+                setfront = int.Parse(doc.SelectSingleNode("root/setfront").Attributes["Value"].Value);
+                setback = int.Parse(doc.SelectSingleNode("root/setback").Attributes["Value"].Value);
+                yaw_offset = int.Parse(doc.SelectSingleNode("root/yaw").Attributes["Value"].Value);
+            }
+            catch (System.Exception)
+            {
+            }
+        }
     }
 }

@@ -59,10 +59,12 @@ namespace GalbeRio.Window
     System.Windows.Forms.Timer update_controller_state = new System.Windows.Forms.Timer();
     System.Windows.Forms.Timer update_state_timer = new System.Windows.Forms.Timer();
     System.Windows.Forms.Timer RENRITRO_Game_Check_Timer = new System.Windows.Forms.Timer();
-    public static GalbeRio.Walker.RENRITRO_MemoryMap InSteamMemory = new GalbeRio.Walker.RENRITRO_MemoryMap("RenritroInSteam", 1024);
-    public static GalbeRio.Walker.RENRITRO_MemoryMap RenritroInSteamSharedData = new GalbeRio.Walker.RENRITRO_MemoryMap("RenritroInSteamSharedData", 1024);
-    public static GalbeRio.Common.ComUtility.InSteamController Hand = GalbeRio.Common.ComUtility.InSteamController.None;
+    public static GalbeRio.Runtime.RENRITRO_MemoryMap InSteamMemory = new GalbeRio.Runtime.RENRITRO_MemoryMap("RenritroInSteam", 1024);
+    public static GalbeRio.Runtime.RENRITRO_MemoryMap RenritroInSteamSharedData = new GalbeRio.Runtime.RENRITRO_MemoryMap("RenritroInSteamSharedData", 1024);
+    internal static InSteamDriver.InSteamController Hand = InSteamDriver.InSteamController.None;
     public static int InSteamMode = 0;
+    public static ComUtility.Runtime_Show_Type Show_Type = ComUtility.Runtime_Show_Type.Runtime_Walk;
+    public static XinputDriver xinput;
     private double PAI = 3.1415926535898;
 
     public static double HMD = 0;
@@ -494,11 +496,11 @@ namespace GalbeRio.Window
         // gives 1, which is the right hand.
         if (((InSteamMode >> 4) % 16) == 0)
         {
-          Hand = ComUtility.InSteamController.LeftHand;
+          Hand = InSteamDriver.InSteamController.LeftHand;
         }
         else
         {
-          Hand = ComUtility.InSteamController.RightHand;
+          Hand = InSteamDriver.InSteamController.RightHand;
         }
       }
       if (output_string.TrimEnd('\x0000') == "STOP")
@@ -749,7 +751,7 @@ namespace GalbeRio.Window
     }
     private void Update_left_data_Tick(object sender, EventArgs e)
     {
-      RENRITRO_MemoryMap.SharedData shareddata;
+      GalbeRio.Runtime.RENRITRO_MemoryMap.SharedData shareddata;
       // An index of -1 is shared while SteamVR is not open.
       shareddata.LeftControllerIndex = -1;
       shareddata.RightControllerIndex = -1;
