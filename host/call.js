@@ -1,7 +1,7 @@
 // The front end's part, no more: load a host-facing class through edge-js and call its methods.
 // usage: node host/call.js <assemblyFile> <typeName>
 //   then one call a line on standard input: <methodName> [value ...]
-//   a whole number arrives as int, true/false as bool, anything else as string; the result is printed.
+//   a whole number (up to 9 digits) arrives as int, true/false as bool, anything else as string; the result is printed.
 // Mono's own native library (libmono-native, used by sockets) looks up runtime symbols globally,
 // and edge-js loads the runtime locally: so this example runs itself again with the runtime preloaded.
 if (!process.env.LD_PRELOAD) {
@@ -17,12 +17,13 @@ let queue = Promise.resolve();
 rl.on('line', (line) => {
   const [methodName, ...words] = line.trim().split(/\s+/);
   if (!methodName) return;
-  const values = words.map((w) => (/^-?\d+$/.test(w) ? parseInt(w, 10) : w === 'true' || w === 'false' ? w === 'true' : w));
+  const values = words.map((w) => (/^-?\d{1,9}$/.test(w) ? parseInt(w, 10) : w === 'true' || w === 'false' ? w === 'true' : w));
   queue = queue.then(() => new Promise((done) => {
-    edge.func({ assemblyFile, typeName, methodName })(values, (error, result) => {
+    const print = (error, result) => {
       console.log(methodName + ' -> ' + (error ? 'error: ' + error.message : JSON.stringify(result)));
       done();
-    });
+    };
+    try { edge.func({ assemblyFile, typeName, methodName })(values, print); } catch (error) { print(error); }
   }));
 });
 rl.on('close', () => queue.then(() => process.exit(0)));

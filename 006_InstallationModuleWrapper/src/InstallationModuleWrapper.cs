@@ -22,9 +22,9 @@ namespace InstallationModuleWrapper
         public async Task<object> CloseInstalledPackage(object[] input)
         {
             await Task.Delay(0);
-            // Unboxing needs a boxed long exactly, so a handle that arrives as a boxed int or
-            // double throws InvalidCastException.
-            InstallationModule.CloseInstalledPackage((long)input[0]);
+            // The handle arrives as whatever number type the host passes back (int, long or
+            // double), so it is converted rather than unboxed.
+            InstallationModule.CloseInstalledPackage(Convert.ToInt64(input[0]));
             // The native close returns nothing, so 0 stands in as the result the host receives.
             return 0;
         }
@@ -32,29 +32,29 @@ namespace InstallationModuleWrapper
         public async Task<object> CheckInstalledPackage(object[] input)
         {
             await Task.Delay(0);
-            return InstallationModule.CheckInstalledPackage((long)input[0], (String)input[1]);
+            return InstallationModule.CheckInstalledPackage(Convert.ToInt64(input[0]), (String)input[1]);
         }
 
         public async Task<object> ExtractInstalledPackage(object[] input)
         {
             await Task.Delay(0);
-            return InstallationModule.ExtractInstalledPackage((long)input[0], (String)input[1]);
+            return InstallationModule.ExtractInstalledPackage(Convert.ToInt64(input[0]), (String)input[1]);
         }
 
         public async Task<object> GetExtractStatus(object[] input)
         {
             await Task.Delay(0);
-            return InstallationModule.GetExtractStatus((long)input[0]);
+            return InstallationModule.GetExtractStatus(Convert.ToInt64(input[0]));
         }
         public async Task<object> GetExtractProgress(object[] input)
         {
             await Task.Delay(0);
-            return InstallationModule.GetExtractProgress((long)input[0]);
+            return InstallationModule.GetExtractProgress(Convert.ToInt64(input[0]));
         }
         public async Task<object> InterruptExtract(object[] input)
         {
             await Task.Delay(0);
-            return InstallationModule.InterruptExtract((long)input[0]);
+            return InstallationModule.InterruptExtract(Convert.ToInt64(input[0]));
         }
     }
 

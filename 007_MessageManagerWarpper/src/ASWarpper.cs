@@ -30,24 +30,24 @@ namespace MessageManagerWarpper{
             return 0;
         }
 
-        public async Task<object> RecvMessage()
+        public async Task<object> RecvMessage(object[] input)
         {
             await Task.Delay(0);
-            // The handle is returned boxed as an IntPtr, as an object, so it can be passed back as
-            // input[0] to the GetMessage methods.
+            // The handle is returned boxed as an IntPtr (the host sees its number as text), and that
+            // value can be passed back as input[0] to the GetMessage methods.
             return MessageManager.RecvMessage();
         }
         public async Task<object> GetMessageType(object[] input)
         {
             await Task.Delay(0);
-            // input[0] must be the boxed IntPtr handle returned by RecvMessage; any other boxed
-            // type makes the cast throw InvalidCastException.
-            return MessageManager.GetMessageType((IntPtr)input[0]);
+            // input[0] is the handle returned by RecvMessage, as a number or its text; anything that
+            // does not convert to a number throws.
+            return MessageManager.GetMessageType((IntPtr)Convert.ToInt64(input[0]));
         }
         public async Task<object> GetMessageDataAsInt(object[] input)
         {
             await Task.Delay(0);
-            return MessageManager.GetMessageDataAsInt((IntPtr)input[0]);
+            return MessageManager.GetMessageDataAsInt((IntPtr)Convert.ToInt64(input[0]));
         }
 
         public async Task<object> GetMessageDataAsString(object[] input)
@@ -55,7 +55,7 @@ namespace MessageManagerWarpper{
             await Task.Delay(0);
             // The native call returns a pointer to an ANSI string, which is copied into a managed
             // string here; a zero pointer yields null.
-            return Marshal.PtrToStringAnsi(MessageManager.GetMessageDataAsString((IntPtr)input[0]));
+            return Marshal.PtrToStringAnsi(MessageManager.GetMessageDataAsString((IntPtr)Convert.ToInt64(input[0])));
         }
 
         public async Task<object> HelloFromPlatform(object[] input)
