@@ -18,7 +18,7 @@ namespace VRWalker.Tests
         internal static Process StartWalk(string dir, string sensors = null)
         {
             foreach (string b in Blocks) File.Delete("/dev/shm/" + b);
-            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + Path.Combine(Host.RunFolder, "WALK", "WALK.exe") + "\"") { UseShellExecute = false, WorkingDirectory = dir };
+            var info = new ProcessStartInfo("xvfb-run", "-a \"" + Path.Combine(Host.RunFolder, "WALK", "WALK.exe") + "\"") { UseShellExecute = false, WorkingDirectory = dir };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["HOME"] = dir;
             if (sensors != null) info.EnvironmentVariables["COMMON_INTERFACE_FILE"] = sensors;
