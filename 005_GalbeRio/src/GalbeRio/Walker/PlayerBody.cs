@@ -89,9 +89,9 @@ namespace GalbeRio.Walker
         }
 
         /// <summary>
-        /// deadZone is the walking power (mg of foot movement a tick, both feet) below which the
+        /// deadZone is the walking power (mg a second of foot movement, both feet) below which the
         /// player stands; decSpeed is how fast the speed falls without steps, in the same units a
-        /// second (speed is power above the dead zone / 1000, in m/s).
+        /// second (speed is power above the dead zone / 2000, in m/s).
         /// </summary>
         public void SetConfig(float tempDeadZone, float tempDecSpeed)
         {
@@ -131,14 +131,14 @@ namespace GalbeRio.Walker
             double right = rightKalman.Update(Math.Sqrt(Square(ImuDevice.imu1ax) + Square(ImuDevice.imu1ay) + Square(ImuDevice.imu1az)) * 0.1220703125);
             leftWalkPower_p = leftWalkPower;
             rightWalkPower_p = rightWalkPower;
-            leftWalkPower = Math.Abs(left - leftLast);
-            rightWalkPower = Math.Abs(right - rightLast);
+            leftWalkPower = Math.Abs(left - leftLast) / dt;
+            rightWalkPower = Math.Abs(right - rightLast) / dt;
             leftLast = left;
             rightLast = right;
 
             double power = centerKalman.Update(leftWalkPower + rightWalkPower);
-            double target = power > deadZone ? (power - deadZone) / 1000.0 : 0;
-            speed = target >= speed ? target : Math.Max(target, speed - decSpeed / 1000.0 * dt);
+            double target = power > deadZone ? (power - deadZone) / 2000.0 : 0;
+            speed = target >= speed ? target : Math.Max(target, speed - decSpeed / 2000.0 * dt);
 
             // The waist yaw turns 1024 units a turn; the calibration offset makes 0 the headset's 0°.
             ImuDevice.realyaw = ImuDevice.SSI;
