@@ -18,6 +18,13 @@ namespace VRWalker.Tests
             return ((Task<object>)m.Invoke(instance, args)).Result;
         }
 
+        /// <summary>A host of its own: a new application domain, so the class's statics start fresh.</summary>
+        public static Isolated NewHost()
+        {
+            AppDomain domain = AppDomain.CreateDomain("host-" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
+            return (Isolated)domain.CreateInstanceAndUnwrap(typeof(Isolated).Assembly.FullName, typeof(Isolated).FullName);
+        }
+
         public static string RunFolder => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "run"));
 
         /// <summary>Starts a program of the run folder under Mono, in the given working folder.</summary>
@@ -37,5 +44,10 @@ namespace VRWalker.Tests
             Directory.CreateDirectory(dir);
             return dir;
         }
+    }
+
+    public class Isolated : MarshalByRefObject
+    {
+        public object Call(string typeName, string assemblyName, string method, params object[] input) => Host.Call(typeName, assemblyName, method, input);
     }
 }

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace VRWalker.Tests
 {
+    [Collection("working folder")]
     public class VRRuntimeTests
     {
         static byte[] RunAndRead(string devices, string tracker, string block)

@@ -10,7 +10,7 @@ using Xunit;
 namespace VRWalker.Tests
 {
     /// <summary>WALK.exe started as its users start it, in a working folder of its own.</summary>
-    [Collection("WALK")]
+    [Collection("working folder")]
     public class WalkTests
     {
         internal static readonly string[] Blocks = { "WALK_Memory", "WALK_Error", "WALK_Status", "RENRITRO_Debugging", "RENRITRO_Userdata", "RENRITRO_GAME" };
