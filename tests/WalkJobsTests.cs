@@ -44,7 +44,9 @@ namespace VRWalker.Tests
                 for (int i = 0; i < 30 && WalkTests.Text("RENRITRO_GAME") != "1"; i++) Thread.Sleep(100);
                 Assert.Equal("1", WalkTests.Text("RENRITRO_GAME"));
                 call("Interface_WALK_Runtime_Start", new object[] { 2, 21 });
-                for (int i = 0; i < 8; i++) { Sensors(sensors, i % 2 == 0 ? 30000 : 8192, 8192); Thread.Sleep(250); }
+                int steps = 0;
+                for (; steps < 40 && !(WalkTests.Text("RenritroValue") != "" && Speed() > 0); steps++) { Sensors(sensors, steps % 2 == 0 ? 30000 : 8192, 8192); Thread.Sleep(250); }
+                for (int i = 0; i < 6; i++, steps++) { Sensors(sensors, steps % 2 == 0 ? 30000 : 8192, 8192); Thread.Sleep(250); }
                 Assert.True(Speed() > 0);
                 Assert.Equal("105.5", WalkTests.Text("RenritroValue").Split('_')[1]);
 
@@ -65,6 +67,16 @@ namespace VRWalker.Tests
                 Assert.Equal("_", WalkTests.Text("WALK_Memory"));
                 Thread.Sleep(1500);
                 Assert.Equal("90.0", WalkTests.Text("RenritroValue").Split('_')[1]);
+
+                // DevicesConfig.xml changes reach the walking model through DataLayer's polling: a dead
+                // zone and decay beyond any step stop the walk.
+                string config = Path.Combine(Host.RunFolder, "DevicesConfig.xml");
+                var xml = new System.Xml.XmlDocument();
+                xml.Load(config);
+                foreach (string n in new[] { "DeadZone", "DecSpeed" }) ((System.Xml.XmlElement)xml.SelectSingleNode("root/" + n)).SetAttribute("Value", "100000000");
+                xml.Save(config);
+                for (int i = 0; i < 10; i++) { Sensors(sensors, i % 2 == 0 ? 30000 : 8192, 8192); Thread.Sleep(250); }
+                Assert.Equal(0.0, Speed());
 
                 // STOP: the output is left at a standstill and stays there.
                 call("Interface_WALK_Runtime_Stop", null);
