@@ -71,6 +71,18 @@ namespace VRWalker.Tests
                 Assert.Equal("0", WalkTests.Config(dir, "BackMode_Walk"));
                 Assert.False(GalbeRio.Common.ComUtility.Back_Mode);
 
+                // The minimize label hides the window and leaves HIDE for the debugging tool; a SHOW command
+                // brings it back and is consumed. (Whether the window is minimized is the window manager's
+                // to say; Xvfb has none, so only what the handlers set is checked.)
+                form.Show();
+                Click(form, "label4_Click");
+                Assert.False(form.ShowInTaskbar);
+                Assert.Equal("HIDE", WalkTests.Text("RENRITRO_Debugging"));
+                MainForm.Copy(System.Text.Encoding.ASCII.GetBytes("SHOW\0"), (IntPtr)typeof(MainForm).GetField("addr_Control", Any).GetValue(null));
+                Click(form, "Update_state_timer_Tick");
+                Assert.True(form.ShowInTaskbar);
+                Assert.Equal("_", WalkTests.Text("WALK_Memory"));
+
                 SetStatic("GalbeRio.Openvr_Driver", "HMD_Prop_ControllerType_String_Runtime", "indexhmd");
                 var info = new SystemInfo_Form();
                 SetStatic("GalbeRio.Openvr_Driver", "L_Controller_VR_Device", Enum.Parse(typeof(MainForm).Assembly.GetType("GalbeRio.Openvr_Driver+VR_Device"), "Index"));
