@@ -19,9 +19,11 @@ namespace VRWalker.Tests
         }
 
         /// <summary>A host of its own: a new application domain, so the class's statics start fresh.</summary>
-        public static Isolated NewHost()
+        public static Isolated NewHost() => NewHost(out AppDomain domain);
+
+        public static Isolated NewHost(out AppDomain domain)
         {
-            AppDomain domain = AppDomain.CreateDomain("host-" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
+            domain = AppDomain.CreateDomain("host-" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
             return (Isolated)domain.CreateInstanceAndUnwrap(typeof(Isolated).Assembly.FullName, typeof(Isolated).FullName);
         }
 

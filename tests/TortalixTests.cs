@@ -109,6 +109,31 @@ namespace VRWalker.Tests
         }
 
         [Fact]
+        public void Game_list_check_finds_a_listed_process_running()
+        {
+            // The check runs on a thread that never ends, so it runs in a host of its own that is unloaded after.
+            Isolated host = Host.NewHost(out AppDomain domain);
+            Process game = Process.Start("sleep", "30");
+            try
+            {
+                Assert.Equal(-1, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_List_Init", 0));
+                Assert.Equal(2, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_List_Init", 2, "not_running", "sleep"));
+                Assert.Equal(false, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_Check"));
+                Thread.Sleep(3500);
+                Assert.Equal(true, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_Check"));
+                game.Kill();
+                game.WaitForExit();
+                Thread.Sleep(3500);
+                Assert.Equal(false, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_Check"));
+            }
+            finally
+            {
+                if (!game.HasExited) game.Kill();
+                AppDomain.Unload(domain);
+            }
+        }
+
+        [Fact]
         public void WALK_runtime_commands_status_and_config_updates()
         {
             foreach (string b in new[] { "WALK_Memory", "WALK_Status", "WALK_Error", "RENRITRO_Userdata", "RENRITRO_GAME" }) File.Delete(Shm(b));

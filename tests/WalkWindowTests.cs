@@ -83,6 +83,20 @@ namespace VRWalker.Tests
                 Assert.True(form.ShowInTaskbar);
                 Assert.Equal("_", WalkTests.Text("WALK_Memory"));
 
+                // START_<mode>_<InSteam code>: bits 4..7 of the code pick the hand (0x15: right, 0x05: left).
+                IntPtr control = (IntPtr)typeof(MainForm).GetField("addr_Control", Any).GetValue(null);
+                MainForm.Copy(System.Text.Encoding.ASCII.GetBytes("START_3_21\0"), control);
+                Click(form, "Update_state_timer_Tick");
+                Assert.True(PlayerBody.isgamestar);
+                Assert.Equal(new[] { 3, 21 }, new[] { MainForm.GameMode, MainForm.InSteamMode });
+                Assert.Equal("RightHand", typeof(MainForm).GetField("Hand", Any).GetValue(null).ToString());
+                MainForm.Copy(System.Text.Encoding.ASCII.GetBytes("START_3_5\0"), control);
+                Click(form, "Update_state_timer_Tick");
+                Assert.Equal("LeftHand", typeof(MainForm).GetField("Hand", Any).GetValue(null).ToString());
+                MainForm.Copy(System.Text.Encoding.ASCII.GetBytes("STOP\0"), control);
+                Click(form, "Update_state_timer_Tick");
+                Assert.False(PlayerBody.isgamestar);
+
                 SetStatic("GalbeRio.Openvr_Driver", "HMD_Prop_ControllerType_String_Runtime", "indexhmd");
                 var info = new SystemInfo_Form();
                 SetStatic("GalbeRio.Openvr_Driver", "L_Controller_VR_Device", Enum.Parse(typeof(MainForm).Assembly.GetType("GalbeRio.Openvr_Driver+VR_Device"), "Index"));
