@@ -6,6 +6,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include "keyfile.h"
 
 static FILE *open_file(void)
 {
@@ -13,23 +14,7 @@ static FILE *open_file(void)
     return name ? fopen(name, "r") : NULL;
 }
 
-/* Finds the line that starts with key and returns the rest of it in rest. */
-static int find(const char *key, char *rest, size_t len)
-{
-    char line[512];
-    size_t n = strlen(key);
-    FILE *f = open_file();
-    int found = 0;
-    if (!f) return 0;
-    while (!found && fgets(line, sizeof line, f))
-        if (strncmp(line, key, n) == 0 && line[n] == ' ') {
-            line[strcspn(line, "\r\n")] = 0;
-            snprintf(rest, len, "%s", line + n + 1);
-            found = 1;
-        }
-    fclose(f);
-    return found;
-}
+static int find(const char *key, char *rest, size_t len) { return file_value("TRACKERDLL_FILE", key, rest, len); }
 
 /* Some callers declare Init with no argument, so the error argument is not written. */
 int Init(int *error)

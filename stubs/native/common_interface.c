@@ -10,23 +10,9 @@
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
+#include "keyfile.h"
 
-static int find(const char *key, char *rest, size_t len)
-{
-    const char *name = getenv("COMMON_INTERFACE_FILE");
-    char line[256];
-    size_t n = strlen(key);
-    int found = 0;
-    FILE *f = name && *name ? fopen(name, "r") : NULL;
-    if (!f) return 0;
-    while (!found && fgets(line, sizeof line, f))
-        if (strncmp(line, key, n) == 0 && line[n] == ' ') {
-            snprintf(rest, len, "%s", line + n + 1);
-            found = 1;
-        }
-    fclose(f);
-    return found;
-}
+static int find(const char *key, char *rest, size_t len) { return file_value("COMMON_INTERFACE_FILE", key, rest, len); }
 
 int Interface_Get_Walk_Mini_USB_Count(void)
 {

@@ -7,6 +7,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include "keyfile.h"
 
 static unsigned char loaded_key[6];
 static int authenticated;
@@ -17,23 +18,7 @@ static FILE *card(const char *mode)
     return name && *name ? fopen(name, mode) : NULL;
 }
 
-/* Finds "key rest" in the card file; returns 1 and the rest when found. */
-static int card_value(const char *key, char *rest, size_t len)
-{
-    char line[256];
-    size_t n = strlen(key);
-    int found = 0;
-    FILE *f = card("r");
-    if (!f) return 0;
-    while (!found && fgets(line, sizeof line, f))
-        if (strncmp(line, key, n) == 0 && line[n] == ' ') {
-            line[strcspn(line, "\r\n")] = 0;
-            snprintf(rest, len, "%s", line + n + 1);
-            found = 1;
-        }
-    fclose(f);
-    return found;
-}
+static int card_value(const char *key, char *rest, size_t len) { return file_value("IC_CARD_FILE", key, rest, len); }
 
 short a_hex(const unsigned char *asc, unsigned char *hex, int len)
 {
