@@ -25,7 +25,7 @@ namespace VRWalker.Tests
             File.WriteAllLines(tracker, new[] { "hmd_yaw 90", "hmd_height 1.7", "left 1 10 20 30", "right 2 40 50 60" });
             foreach (var v in new[] { ("COMMON_INTERFACE_FILE", sensors), ("OPENVR_DEVICES", devices), ("TRACKERDLL_FILE", tracker) })
                 Environment.SetEnvironmentVariable(v.Item1, v.Item2);
-            foreach (string b in WalkTests.Blocks.Concat(new[] { "RenritroValue", "RENRITRO_VR_DEVICE_INFO" })) File.Delete("/dev/shm/" + b);
+            foreach (string b in WalkTests.Blocks.Concat(new[] { "RenritroValue", "RENRITRO_VR_DEVICE_INFO", "VR_DEVICE_INFO_HMD", "VR_DEVICE_INFO_L_Controller", "VR_DEVICE_INFO_R_Controller" })) File.Delete("/dev/shm/" + b);
             File.Delete(Path.Combine(Host.RunFolder, "DevicesConfig.xml"));
             Directory.SetCurrentDirectory(Host.RunFolder);
             Isolated host = Host.NewHost();
