@@ -49,13 +49,6 @@ short rf_exit(int icdev) { authenticated = 0; return 0; }
 short rf_beep(int icdev, int msec) { return icdev > 0 ? 0 : -1; }
 short rf_reset(int icdev, int msec) { return icdev > 0 ? 0 : -1; }
 
-short rf_get_status(int icdev, unsigned char *state)
-{
-    if (icdev <= 0) return -1;
-    strcpy((char *)state, "STAND-IN");
-    return 0;
-}
-
 short rf_request(int icdev, int mode, unsigned short *tagtype)
 {
     FILE *f = card("r");
