@@ -24,7 +24,12 @@ namespace VRWalker.Tests
                 Assert.False(p.HasExited);
                 return File.ReadAllBytes("/dev/shm/" + block);
             }
-            finally { Process.Start("pkill", "-f VR_Runtime.exe").WaitForExit(); }
+            finally
+            {
+                // Only the program: xvfb-run then ends its display.
+                Process.Start("pkill", "-f \"^mono .*VR_Runtime.exe\"").WaitForExit();
+                p.WaitForExit();
+            }
         }
 
         static string Text(byte[] b, int offset) => Encoding.ASCII.GetString(b, offset, Array.IndexOf(b, (byte)0, offset) - offset);

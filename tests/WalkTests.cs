@@ -27,7 +27,12 @@ namespace VRWalker.Tests
             return p;
         }
 
-        internal static void StopWalk() => Process.Start("pkill", "-f WALK/WALK.exe").WaitForExit();
+        /// <summary>Ends WALK alone, so that xvfb-run ends its display, and waits until it is gone.</summary>
+        internal static void StopWalk()
+        {
+            Process.Start("pkill", "-x WALK.exe").WaitForExit();
+            for (int i = 0; i < 50 && Process.GetProcessesByName("WALK").Length > 0; i++) Thread.Sleep(100);
+        }
 
         internal static string Text(string block)
         {
