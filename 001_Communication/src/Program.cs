@@ -140,9 +140,6 @@ namespace Communication
         {
             while (true) //持續監聽
             {
-                // Cleared while waiting for the next peer, so menu option 2 reports not connected
-                // between accepts; Fun leaves it true after the first accept.
-                Next_PC_Connect = false;
                 // Accept blocks this background thread until a peer arrives; the previous peer's
                 // receive thread keeps running and still updates Next_State.
                 SocketConnection = SocketWatch.Accept();//接收對象接口
