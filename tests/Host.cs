@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace VRWalker.Tests
@@ -38,6 +40,19 @@ namespace VRWalker.Tests
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             return Process.Start(info);
+        }
+
+        [DllImport("libkernel32.so")]
+        static extern IntPtr CreateFileMapping(IntPtr hFile, uint attributes, uint protect, uint sizeHigh, uint sizeLow, string name);
+
+        [DllImport("libkernel32.so")]
+        static extern IntPtr MapViewOfFile(IntPtr mapping, uint access, uint offsetHigh, uint offsetLow, UIntPtr bytes);
+
+        /// <summary>Makes a block holding the text as its program would, through the kernel32 stand-in; this process holds it from then on.</summary>
+        public static void Hold(string name, string text)
+        {
+            byte[] b = Encoding.ASCII.GetBytes(text + "\0");
+            Marshal.Copy(b, 0, MapViewOfFile(CreateFileMapping((IntPtr)(-1), 0, 4, 0, 1024, name), 0xF001F, 0, 0, UIntPtr.Zero), b.Length);
         }
 
         public static string TempDir()

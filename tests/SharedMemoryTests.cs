@@ -12,20 +12,19 @@ namespace VRWalker.Tests
         static string Block(string name) => Path.Combine("/dev/shm", name);
 
         [Fact]
-        public void Runtime_Debugging_writes_SHOW_into_a_block_that_exists_and_reports_when_none_does()
+        public void Runtime_Debugging_writes_SHOW_while_WALK_runs_and_finds_no_block_once_it_has_ended()
         {
-            File.Delete(Block("RENRITRO_Debugging"));
+            WalkTests.StartWalk(Host.TempDir());
+            try
+            {
+                Host.Start("Runtime_Debugging.exe", "", Host.RunFolder).WaitForExit();
+                Assert.Equal("SHOW", WalkTests.Text("RENRITRO_Debugging"));
+            }
+            finally { WalkTests.StopWalk(); }
             Process p = Host.Start("Runtime_Debugging.exe", "", Host.RunFolder);
             p.StandardInput.Close();
             Assert.Equal("Unable to detect GalbeRio", p.StandardOutput.ReadLine());
             p.WaitForExit();
-
-            File.WriteAllBytes(Block("RENRITRO_Debugging"), new byte[1024]);
-            p = Host.Start("Runtime_Debugging.exe", "", Host.RunFolder);
-            p.WaitForExit();
-            byte[] block = File.ReadAllBytes(Block("RENRITRO_Debugging"));
-            Assert.Equal("SHOW\0", System.Text.Encoding.ASCII.GetString(block, 0, 5));
-            File.Delete(Block("RENRITRO_Debugging"));
         }
 
         [Fact]

@@ -22,13 +22,6 @@ namespace VRWalker.Tests
 
         static string Text(string block) { byte[] b = File.ReadAllBytes(Shm(block)); return Encoding.ASCII.GetString(b, 0, Array.IndexOf(b, (byte)0)); }
 
-        static void Block(string name, string text)
-        {
-            byte[] b = new byte[1024];
-            Encoding.ASCII.GetBytes(text).CopyTo(b, 0);
-            File.WriteAllBytes(Shm(name), b);
-        }
-
         [Fact]
         public void Haptic_commands_go_into_their_blocks_and_the_exist_flag_is_read_back()
         {
@@ -140,11 +133,11 @@ namespace VRWalker.Tests
             Assert.Equal("-1", Call("Interface_Get_WALK_Runtime_Status"));
             Assert.Equal(false, Call("Interface_WALK_Runtime_Start", 2, 1));
 
-            Block("WALK_Memory", "");
-            Block("WALK_Status", "1_80_70_60_1");
-            Block("WALK_Error", "0");
-            Block("RENRITRO_Userdata", "12.5_300");
-            Block("RENRITRO_GAME", "");
+            Host.Hold("WALK_Memory", "");
+            Host.Hold("WALK_Status", "1_80_70_60_1");
+            Host.Hold("WALK_Error", "0");
+            Host.Hold("RENRITRO_Userdata", "12.5_300");
+            Host.Hold("RENRITRO_GAME", "");
             Assert.Equal("1_80_70_60_1", Call("Interface_Get_WALK_Runtime_Status"));
             Assert.Equal("1", Call("Interface_Get_WALK_SteamVR_Status"));
             Assert.Equal("0", Call("Interface_Get_WALK_Runtime_Error_Code"));
@@ -159,9 +152,10 @@ namespace VRWalker.Tests
             Assert.Equal("GameA*GameB*", Text("RENRITRO_GAME"));
 
             // The compact runtime's config updates go to %LOCALAPPDATA%\katio\DevicesConfig.xml for mode C;
-            // its program is not one of the parts, so its start fails after the path is set.
+            // from a folder without the runtime, its start fails after the path is set.
             string data = Host.TempDir();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            Directory.SetCurrentDirectory(data);
             try
             {
                 Directory.CreateDirectory(Path.Combine(data, "katio"));
@@ -172,7 +166,7 @@ namespace VRWalker.Tests
                 // No runtime block: the file is changed, the signal is not sent.
                 Assert.Equal(false, Call("Interface_WALK_Mini_Runtime_Back_Update", 1));
                 Assert.Contains("<Back Value=\"1\"", File.ReadAllText(config));
-                Block("WALK_Mini_Memory", "");
+                Host.Hold("WALK_Mini_Memory", "");
                 Assert.Equal(true, Call("Interface_WALK_Mini_Runtime_CCS_Update", 1));
                 Assert.Equal(false, Call("Interface_WALK_Mini_Runtime_Speed_Update", 4));
                 Assert.Equal(true, Call("Interface_WALK_Mini_Runtime_Speed_Update", 2.5));
@@ -182,6 +176,35 @@ namespace VRWalker.Tests
                 Assert.Equal("SpeedUpdate", Text("WALK_Mini_Memory"));
             }
             finally { Environment.SetEnvironmentVariable("XDG_DATA_HOME", null); }
+        }
+
+        [Fact]
+        public void WALK_Mini_runtime_is_started_signalled_and_ended()
+        {
+            File.Delete(Shm("WALK_Mini_Memory"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Host.TempDir());
+            Directory.SetCurrentDirectory(Host.RunFolder);
+            Isolated host = Host.NewHost(out AppDomain domain);
+            Func<string, object[], object> call = (m, a) => host.Call("TORTALIX.Fun", "TORTALIX", m, a);
+            try
+            {
+                Assert.Equal(false, call("Interface_WALK_Mini_Runtime_Is_Open", null));
+                call("Interface_WALK_Mini_Runtime_Open", new object[] { "C", 0 });
+                Assert.Equal(true, call("Interface_WALK_Mini_Runtime_Is_Open", null));
+                object signalled = false;
+                for (int i = 0; i < 50 && signalled.Equals(false); i++) { Thread.Sleep(100); signalled = call("Interface_WALK_Mini_Runtime_CCS_Update", new object[] { 1 }); }
+                Assert.Equal(true, signalled);
+                Assert.Equal("OtherAcitonUpdate", Text("WALK_Mini_Memory"));
+                call("Interface_WALK_Mini_Runtime_Close", null);
+                for (int i = 0; i < 50 && call("Interface_WALK_Mini_Runtime_Is_Open", null).Equals(true); i++) Thread.Sleep(100);
+                Assert.Equal(false, call("Interface_WALK_Mini_Runtime_Is_Open", null));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+                Process.Start("pkill", "-x WALK_Mini.exe").WaitForExit();
+                AppDomain.Unload(domain);
+            }
         }
 
         [Fact]

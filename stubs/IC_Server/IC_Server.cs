@@ -1,32 +1,37 @@
 // Stand-in for IC_Server.exe, the card reader's server program that 008_TORTALIX starts: it creates
 // the block IC_Server_Memory and, when it finds READ there, answers with the serial number of the card
 // on the reader. The card is the file named by IC_CARD_FILE (a line "serial <hex>"); with no card file
-// there is no answer, and the block keeps READ. The block is /dev/shm/IC_Server_Memory, where the
-// kernel32 stand-in opens it.
+// there is no answer, and the block keeps READ. The block is made through the kernel32 stand-in, so
+// it lasts while this program runs.
 using System;
 using System.IO;
-using System.IO.MemoryMappedFiles;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 
 class IC_Server
 {
+    [DllImport("kernel32.dll")]
+    static extern IntPtr CreateFileMapping(IntPtr hFile, uint attributes, uint protect, uint sizeHigh, uint sizeLow, string name);
+
+    [DllImport("kernel32.dll")]
+    static extern IntPtr MapViewOfFile(IntPtr mapping, uint access, uint offsetHigh, uint offsetLow, UIntPtr bytes);
+
     static void Main()
     {
-        var file = new FileStream("/dev/shm/IC_Server_Memory", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-        if (file.Length < 1024) file.SetLength(1024);
-        MemoryMappedViewAccessor block = MemoryMappedFile.CreateFromFile(file, null, 0, MemoryMappedFileAccess.ReadWrite, HandleInheritability.None, true).CreateViewAccessor();
+        // INVALID_HANDLE_VALUE, PAGE_READWRITE, FILE_MAP_ALL_ACCESS.
+        IntPtr block = MapViewOfFile(CreateFileMapping((IntPtr)(-1), 0, 4, 0, 1024, "IC_Server_Memory"), 0xF001F, 0, 0, UIntPtr.Zero);
         byte[] buffer = new byte[1024];
         while (true)
         {
-            block.ReadArray(0, buffer, 0, buffer.Length);
+            Marshal.Copy(block, buffer, 0, buffer.Length);
             string request = Encoding.Default.GetString(buffer, 0, Array.IndexOf(buffer, (byte)0) < 0 ? buffer.Length : Array.IndexOf(buffer, (byte)0));
             string serial = request == "READ" ? CardSerial() : null;
             if (serial != null)
             {
                 byte[] answer = Encoding.Default.GetBytes(serial + "\0");
-                block.WriteArray(0, answer, 0, answer.Length);
+                Marshal.Copy(answer, 0, block, answer.Length);
             }
             Thread.Sleep(100);
         }
