@@ -90,5 +90,63 @@ namespace VRWalker.Tests
             }
             finally { guard.Dispose(); console.Kill(); }
         }
+
+        static int PortOf(string dir) => int.Parse(System.Xml.Linq.XDocument.Load(Path.Combine(dir, "Config.xml")).Root.Element("PORT").Attribute("Value").Value);
+
+        [Fact]
+        public void A_failed_second_open_keeps_the_link_and_a_closed_peer_ends_it()
+        {
+            // Host server: a second open fails to bind but the first listener keeps accepting, and a
+            // peer that sends and closes leaves its state.
+            string dir = ConfigFolder();
+            Directory.SetCurrentDirectory(dir);
+            Isolated server = Host.NewHost();
+            Assert.Equal("Server", server.Call(Fun, "Communication", "Interface_Server_Open", 0).ToString());
+            Assert.Equal("Server", server.Call(Fun, "Communication", "Interface_Server_Open", 0).ToString());
+            for (int i = 0; i < 2; i++)
+                using (var peer = new TcpClient("127.0.0.1", PortOf(dir)))
+                    peer.GetStream().Write(new byte[] { (byte)'a', (byte)('0' + i) }, 0, 2);
+            Thread.Sleep(500);
+            Assert.Equal("a1", server.Call(Fun, "Communication", "Interface_Get_Next_State"));
+
+            // Host client: a failed second connect keeps the first link; when the server closes it,
+            // sending fails.
+            dir = ConfigFolder();
+            var listener = new TcpListener(IPAddress.Loopback, PortOf(dir));
+            listener.Start();
+            Directory.SetCurrentDirectory(dir);
+            Isolated client = Host.NewHost();
+            Assert.Equal("Client", client.Call(Fun, "Communication", "Interface_Server_Open", 1).ToString());
+            Socket accepted = listener.AcceptSocket();
+            File.WriteAllText(Path.Combine(dir, "Config.xml"), File.ReadAllText(Path.Combine(ConfigFolder(), "Config.xml")));
+            Assert.Equal("Client", client.Call(Fun, "Communication", "Interface_Server_Open", 1).ToString());
+            Assert.Equal(0, client.Call(Fun, "Communication", "Interface_Change_State", "kept"));
+            var buffer = new byte[16];
+            Assert.Equal("kept", System.Text.Encoding.UTF8.GetString(buffer, 0, accepted.Receive(buffer)));
+            accepted.Close();
+            listener.Stop();
+            Thread.Sleep(500);
+            Assert.Equal(-1, client.Call(Fun, "Communication", "Interface_Change_State", "lost"));
+
+            // Console server: 0 twice, two peers, the second gone before a send; the console goes on.
+            dir = ConfigFolder();
+            Process console = Host.Start("Communication.exe", "", dir);
+            var guard = new Timer(_ => console.Kill(), null, 30000, Timeout.Infinite);
+            try
+            {
+                console.StandardInput.WriteLine("0");
+                console.StandardInput.WriteLine("0");
+                Assert.Equal("This PC is Server", ReadUntil(console, "This PC is"));
+                Assert.Equal("This PC is Server", ReadUntil(console, "This PC is"));
+                for (int i = 0; i < 2; i++)
+                    new TcpClient("127.0.0.1", PortOf(dir)).Close();
+                Thread.Sleep(500);
+                console.StandardInput.WriteLine("2");
+                ReadUntil(console, "Please input state:");
+                console.StandardInput.WriteLine("after");
+                Assert.Equal("This PC State:   after", ReadUntil(console, "This PC State:"));
+            }
+            finally { guard.Dispose(); console.Kill(); }
+        }
     }
 }

@@ -134,17 +134,19 @@ namespace Communication
         /// 創建服務端
         private static bool Server_Create()
         {
+            Socket watch = null;
             try
             {
-                SocketWatch = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                watch = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 IPAddress ip = IPAddress.Parse(LocalHost_ip.Trim());
                 IPEndPoint point = new IPEndPoint(ip, int.Parse(Port.Trim()));
-                SocketWatch.Bind(point);
+                watch.Bind(point);
 
 
                 // Backlog of 20 pending connections; only the most recently accepted socket is
                 // used for sending.
-                SocketWatch.Listen(20);
+                watch.Listen(20);
+                SocketWatch = watch;
                 ThreadWatch = new Thread(WatchConnecting);
                 ThreadWatch.IsBackground = true;
                 ThreadWatch.Start();
@@ -153,20 +155,23 @@ namespace Communication
             catch
             {
                 // Bind fails here when the port is in use or the address is not on this machine;
-                // the listener is released so a later attempt can bind again.
-                SocketWatch.Dispose();
+                // the new listener is released so a later attempt can bind again, and a running
+                // one keeps listening.
+                watch.Dispose();
                 return false;
             }
         }
         /// 連接服務端
         private static bool Client_Connect()
         {
+            Socket client = null;
             try
             {
-                SocketClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 IPAddress ip = IPAddress.Parse(NextHost_ip.Trim());
                 IPEndPoint point = new IPEndPoint(ip, int.Parse(Port.Trim()));
-                SocketClient.Connect(point);
+                client.Connect(point);
+                SocketClient = client;
                 ThreadClient = new Thread(RecMsg);
                 ThreadClient.IsBackground = true;
                 ThreadClient.Start();
@@ -174,6 +179,8 @@ namespace Communication
             }
             catch
             {
+                // A failed attempt keeps the link already made.
+                client.Dispose();
                 return false;
             }
         }
@@ -220,12 +227,13 @@ namespace Communication
                     // Next_State values.
                     byte[] buffer = new byte[1048576];
                     int num = socketServer.Receive(buffer);
+                    // A closed peer makes Receive return 0: the socket is closed and the last
+                    // state kept, so later sends to it fail.
+                    if (num == 0) { socketServer.Close(); return; }
                     string Msg = Encoding.UTF8.GetString(buffer, 0, num);
-                    // A closed peer makes Receive return 0, which stores an empty state and then
-                    // loops again on the closed socket.
                     Next_State = Msg;
                 }
-                catch { }
+                catch { socketServer.Close(); return; }
             }
         }
         /// 客戶端接收消息
@@ -239,10 +247,12 @@ namespace Communication
                     // Client receive runs on its own background thread and writes Next_State with
                     // no lock, so readers may briefly see the previous value.
                     int num = SocketClient.Receive(buffer);
+                    // A broken link closes the socket, so the next send fails (-1).
+                    if (num == 0) { SocketClient.Close(); return; }
                     string Msg = Encoding.UTF8.GetString(buffer, 0, num);
                     Next_State = Msg;
                 }
-                catch {  }
+                catch { SocketClient.Close(); return; }
             }
         }
         /// 客戶端發送消息

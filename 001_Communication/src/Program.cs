@@ -87,15 +87,17 @@ namespace Communication
         /// 創建服務端
         private static bool Server_Create()
         {
+            Socket watch = null;
             try
             {
-                SocketWatch = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                watch = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 IPAddress ip = IPAddress.Parse(LocalHost_ip.Trim());
                 IPEndPoint point = new IPEndPoint(ip, int.Parse(Port.Trim()));
-                SocketWatch.Bind(point);
+                watch.Bind(point);
 
 
-                SocketWatch.Listen(20);
+                watch.Listen(20);
+                SocketWatch = watch;
                 ThreadWatch = new Thread(WatchConnecting);
                 ThreadWatch.IsBackground = true;
                 ThreadWatch.Start();
@@ -103,19 +105,21 @@ namespace Communication
             }
             catch
             {
-                SocketWatch.Dispose();
+                watch.Dispose();
                 return false;
             }
         }
         /// 連接服務端
         private static bool Client_Connect()
         {
+            Socket client = null;
             try
             {
-                SocketClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 IPAddress ip = IPAddress.Parse(NextHost_ip.Trim());
                 IPEndPoint point = new IPEndPoint(ip, int.Parse(Port.Trim()));
-                SocketClient.Connect(point);
+                client.Connect(point);
+                SocketClient = client;
                 ThreadClient = new Thread(RecMsg);
                 ThreadClient.IsBackground = true;
                 ThreadClient.Start();
@@ -123,16 +127,20 @@ namespace Communication
             }
             catch
             {
+                client.Dispose();
                 return false;
             }
         }
         /// 服務端發送消息
         private static void ServerSendMsg(string sendMsg)
         {
-            // No try/catch here, so a send before any peer is accepted or after the peer drops
-            // throws into the console loop and ends the program.
-            byte[] buffer = Encoding.UTF8.GetBytes(sendMsg);
-            SocketConnection.Send(buffer);
+            // A send after the peer drops fails and changes nothing more.
+            try
+            {
+                byte[] buffer = Encoding.UTF8.GetBytes(sendMsg);
+                SocketConnection.Send(buffer);
+            }
+            catch { }
 
         }
         /// 監聽
@@ -163,10 +171,11 @@ namespace Communication
                     // Receive can decode to replacement characters.
                     byte[] buffer = new byte[1048576];
                     int num = socketServer.Receive(buffer);
+                    if (num == 0) { socketServer.Close(); return; }
                     string Msg = Encoding.UTF8.GetString(buffer, 0, num);
                     Next_State = Msg;
                 }
-                catch { }
+                catch { socketServer.Close(); return; }
             }
         }
         /// 客戶端接收消息
@@ -178,19 +187,23 @@ namespace Communication
                 {
                     byte[] buffer = new byte[1048576];
                     int num = SocketClient.Receive(buffer);
+                    if (num == 0) { SocketClient.Close(); return; }
                     string Msg = Encoding.UTF8.GetString(buffer, 0, num);
                     Next_State = Msg;
                 }
-                catch { }
+                catch { SocketClient.Close(); return; }
             }
         }
         /// 客戶端發送消息
         private static void ClientSendMsg(string sendMsg)
         {
-            byte[] buffer = Encoding.UTF8.GetBytes(sendMsg);
-            // Throws NullReferenceException if Connect never succeeded, because SocketClient stays
-            // null only when the socket was never created.
-            SocketClient.Send(buffer);
+            // A send after the link breaks fails and changes nothing more.
+            try
+            {
+                byte[] buffer = Encoding.UTF8.GetBytes(sendMsg);
+                SocketClient.Send(buffer);
+            }
+            catch { }
         }
         public enum Role
         {
