@@ -112,6 +112,10 @@ namespace VRWalker.Tests
                 Assert.Equal(-1, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_List_Init", 0));
                 Assert.Equal(2, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_List_Init", 2, "not_running", "sleep"));
                 Assert.Equal(false, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_Check"));
+                // Loading the list again starts no more polling threads.
+                int threads = Directory.GetDirectories("/proc/self/task").Length;
+                for (int i = 0; i < 5; i++) host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_List_Init", 2, "not_running", "sleep");
+                Assert.InRange(Directory.GetDirectories("/proc/self/task").Length, 0, threads + 2);
                 Thread.Sleep(3500);
                 Assert.Equal(true, host.Call("TORTALIX.Fun", "TORTALIX", "Interface_RENRITRO_Game_Check"));
                 game.Kill();
@@ -142,6 +146,11 @@ namespace VRWalker.Tests
             Assert.Equal("1", Call("Interface_Get_WALK_SteamVR_Status"));
             Assert.Equal("0", Call("Interface_Get_WALK_Runtime_Error_Code"));
             Assert.Equal("12.5_300", Call("Interface_Get_WALK_Runtime_Userdata"));
+            // A status as long as its buffer is cut there and leaves the heap whole.
+            Host.Hold("WALK_Status", new string('9', 1000));
+            for (int i = 0; i < 20; i++) Assert.Equal(new string('9', 100), Call("Interface_Get_WALK_Runtime_Status"));
+            GC.Collect();
+            Host.Hold("WALK_Status", "1_80_70_60_1");
             Assert.Equal(true, Call("Interface_WALK_Runtime_Start", 2, 1));
             Assert.Equal("START_2_1", Text("WALK_Memory"));
             Assert.Equal(true, Call("Interface_WALK_Runtime_Stop"));
@@ -154,6 +163,7 @@ namespace VRWalker.Tests
             // The compact runtime's config updates go to %LOCALAPPDATA%\katio\DevicesConfig.xml for mode C;
             // from a folder without the runtime, its start fails after the path is set.
             string data = Host.TempDir();
+            var culture = Thread.CurrentThread.CurrentCulture;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             Directory.SetCurrentDirectory(data);
             try
@@ -169,13 +179,25 @@ namespace VRWalker.Tests
                 Host.Hold("WALK_Mini_Memory", "");
                 Assert.Equal(true, Call("Interface_WALK_Mini_Runtime_CCS_Update", 1));
                 Assert.Equal(false, Call("Interface_WALK_Mini_Runtime_Speed_Update", 4));
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
                 Assert.Equal(true, Call("Interface_WALK_Mini_Runtime_Speed_Update", 2.5));
+                Thread.CurrentThread.CurrentCulture = culture;
                 Assert.Contains("<Speed Value=\"14.5\"", File.ReadAllText(config));
                 Assert.Contains("<CCS Value=\"1\"", File.ReadAllText(config));
                 Assert.Equal("2.5", Call("Interface_WALK_Mini_Runtime_Get_Speed_K"));
                 Assert.Equal("SpeedUpdate", Text("WALK_Mini_Memory"));
+
+                // Mode A, opened twice after C, keeps the config in the working folder.
+                File.Copy(config, Path.Combine(data, "DevicesConfig.xml"));
+                for (int i = 0; i < 2; i++) Assert.ThrowsAny<Exception>(() => Call("Interface_WALK_Mini_Runtime_Open", "A", 0));
+                Assert.Equal(true, Call("Interface_WALK_Mini_Runtime_Step_Update", 1));
+                Assert.Contains("<STEP Value=\"1\"", File.ReadAllText(Path.Combine(data, "DevicesConfig.xml")));
             }
-            finally { Environment.SetEnvironmentVariable("XDG_DATA_HOME", null); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -345,9 +345,9 @@ namespace TORTALIX
             return Get_Ping(input[0].ToString());
         }
 		/// <summary>
-		/// Replaces the game list with input[1..len], where len = input[0], and starts another
-		/// polling thread. Each call adds a thread, and all of them read the shared list field. A
-		/// len of 0 or less returns -1 and leaves the earlier list and threads untouched.
+		/// Replaces the game list with input[1..len], where len = input[0], and starts the polling
+		/// thread on the first call; it reads the shared list field. A len of 0 or less returns -1
+		/// and leaves the earlier list and thread untouched.
 		/// </summary>
 		public async Task<object> Interface_RENRITRO_Game_List_Init(object[] input)
 		{
@@ -365,8 +365,11 @@ namespace TORTALIX
 				renritro_game_list.Rows.Add(input[i + 1].ToString());
 			}
 
-			renritro_game_check_list_thread = new Thread(thread_game_check);
-			renritro_game_check_list_thread.Start();
+			if (renritro_game_check_list_thread == null)
+			{
+				renritro_game_check_list_thread = new Thread(thread_game_check);
+				renritro_game_check_list_thread.Start();
+			}
 
 			return len;
 		}
@@ -845,9 +848,8 @@ namespace TORTALIX
 		}
 
 		/// <summary>
-		/// Copies bytes from src up to and including the first zero byte. The destination gets no
-		/// bound beyond the loop ending on that zero. Callers pass 100-byte buffers and strip the
-		/// unused zero tail with TrimEnd('\0').
+		/// Copies bytes from src up to and including the first zero byte, at most dst.Length of
+		/// them. Callers pass 100-byte buffers and strip the unused zero tail with TrimEnd('\0').
 		/// </summary>
 		private static unsafe void byteCopy(byte[] dst, IntPtr src)
 		{
@@ -859,7 +861,7 @@ namespace TORTALIX
 				do
 				{
 					*pT++ = c = *pS++;
-				} while (c != 0);
+				} while (c != 0 && pT < pDst + dst.Length);
 			}
 		}
 
@@ -1117,11 +1119,13 @@ namespace TORTALIX
             {
                 Thread.Sleep(3000);
                 bool par_game_start = false;
-                for (int i = 0; i < renritro_game_list.Rows.Count; i++)
+                // One list for the whole poll, so a list replaced meanwhile is read next time.
+                System.Data.DataTable list = renritro_game_list;
+                for (int i = 0; i < list.Rows.Count; i++)
                 {
                     // GetProcessesByName takes the name without ".exe". The trailing spaces are
                     // trimmed because list entries may arrive padded.
-                    Process[] processes = Process.GetProcessesByName(renritro_game_list.Rows[i]["process_name"].ToString().TrimEnd());
+                    Process[] processes = Process.GetProcessesByName(list.Rows[i]["process_name"].ToString().TrimEnd());
                     if (processes.Length != 0)
                     {
                         par_game_start = true;
@@ -1568,12 +1572,12 @@ namespace TORTALIX
         /// <summary>
         /// Starts the compact runtime and attaches to its shared-memory blocks. input[0] is the
         /// mode string, input[1] the number of extra arguments, and input[2] onward the arguments
-        /// themselves. Only modes "B" and "C" reset the config base folder. Any other mode appends
-        /// the file name to whatever devicesConfigPatch already holds, which on first use is the
-        /// working directory.
+        /// themselves. Modes "B" and "C" keep the config under the local application data folder,
+        /// any other mode in the working directory.
         /// </summary>
         private static void WALK_Mini_Runtime_Open(object[] input)
         {
+            devicesConfigPatch = Environment.CurrentDirectory;
             if (input[0].ToString() == "B")
             {
                 devicesConfigPatch = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
@@ -2327,7 +2331,7 @@ namespace TORTALIX
             {
                 doc.Load(devicesConfigPatch);
 
-                doc.SelectSingleNode("root/Speed").Attributes["Value"].InnerXml = speed_k.ToString();
+                doc.SelectSingleNode("root/Speed").Attributes["Value"].InnerXml = speed_k.ToString(CultureInfo.InvariantCulture);
 
                 doc.Save(devicesConfigPatch);
             }
@@ -2419,7 +2423,7 @@ namespace TORTALIX
             {
                 doc.Load(devicesConfigPatch);
 
-                doc.SelectSingleNode("root/Speed").Attributes["Value"].InnerXml = speed_k.ToString();
+                doc.SelectSingleNode("root/Speed").Attributes["Value"].InnerXml = speed_k.ToString(CultureInfo.InvariantCulture);
 
                 doc.Save(devicesConfigPatch);
             }
@@ -2621,13 +2625,13 @@ namespace TORTALIX
                 {
                     Map_Clear(addr_RENRITRO_Game_Protect);
                     byte[] byteSrc = Encoding.Default.GetBytes(s + "\0");
-                    // If the joined list reaches mapLength bytes, nothing is copied, yet the
-                    // method still returns true.
+                    // If the joined list reaches mapLength bytes, nothing is copied and the
+                    // method returns false.
                     if (byteSrc.Length < mapLength)
                     {
                         Copy(byteSrc, addr_RENRITRO_Game_Protect);
                     }
-                    return true;
+                    return byteSrc.Length < mapLength;
                 }
                 catch
                 {
@@ -2659,7 +2663,7 @@ namespace TORTALIX
                         {
                             Copy(byteSrc, addr_RENRITRO_Game_Protect);
                         }
-                        return true;
+                        return byteSrc.Length < mapLength;
                     }
                     catch
                     {
@@ -2815,6 +2819,7 @@ namespace TORTALIX
         /// </summary>
         private static void WALK_Runtime_Open(object[] input)
         {
+            devicesConfigPatch = Environment.CurrentDirectory;
             if (input[0].ToString() == "B")
             {
                 devicesConfigPatch = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
@@ -3440,7 +3445,7 @@ namespace TORTALIX
                     {
                         Copy(byteSrc, addr_RENRITRO_Game_Protect);
                     }
-                    return true;
+                    return byteSrc.Length < mapLength;
                 }
                 catch
                 {
@@ -3471,7 +3476,7 @@ namespace TORTALIX
                         {
                             Copy(byteSrc, addr_RENRITRO_Game_Protect);
                         }
-                        return true;
+                        return byteSrc.Length < mapLength;
                     }
                     catch
                     {
