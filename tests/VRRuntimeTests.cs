@@ -47,7 +47,7 @@ namespace VRWalker.Tests
             });
             byte[] info = RunAndRead(devices, null, "RENRITRO_VR_DEVICE_INFO");
             Assert.Equal(1, BitConverter.ToInt32(info, 0));      // VR_INIT
-            Assert.Equal(0, BitConverter.ToInt32(info, 4));      // no left hand by role: not "real"
+            Assert.Equal(1, BitConverter.ToInt32(info, 4));      // a left hand found by the scan is "real"
             Assert.Equal(2, BitConverter.ToInt32(info, 8));      // left (found by the scan) decides: Oculus
             Assert.Equal("indexhmd", Text(info, 12));
             Assert.Equal("Index HMD", Text(info, 76));
@@ -56,6 +56,18 @@ namespace VRWalker.Tests
             Assert.Equal("vive_cosmos_controller", Text(info, 268));
             Assert.Equal("0.0.0", Text(info, 396));
             Assert.Equal(new[] { 4, 2, 5 }, new[] { BitConverter.ToInt32(info, 412), BitConverter.ToInt32(info, 416), BitConverter.ToInt32(info, 420) });
+
+            // A right hand that no role names and the scan does not find keeps its type empty.
+            File.WriteAllLines(devices, new[]
+            {
+                "0;HMD;Invalid;indexhmd;Index HMD;1;Running_OK",
+                "1;Controller;LeftHand;knuckles;Knuckles Left;0.8;Running_OK",
+                "2;TrackingReference;Invalid;lighthouse;Base;1;Running_OK",
+            });
+            info = RunAndRead(devices, null, "RENRITRO_VR_DEVICE_INFO");
+            Assert.Equal("knuckles", Text(info, 140));
+            Assert.Equal("", Text(info, 268));
+            Assert.Equal(0, BitConverter.ToInt32(info, 420));
         }
 
         [Fact]

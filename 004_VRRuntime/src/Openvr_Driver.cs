@@ -222,13 +222,14 @@ namespace VR_Runtime
                 // wins.
                 if (L)
                 {
+                    string L_Type = L_Prop_ControllerType_String;
                     for (uint device_index = 1; device_index <= 64; device_index++)
                     {
                         if (device_index != R_Device_index)
                         {
                             cvrsystem.GetStringTrackedDeviceProperty(device_index, ETrackedDeviceProperty.Prop_ControllerType_String, sb, Device_Name_Max_Length, ref Error);
-                            // The type string is assigned before the error check, so after a
-                            // fruitless scan it holds whatever the last index read returned.
+                            // The type string is assigned before the error check; a fruitless
+                            // scan puts the caller's value back.
                             L_Prop_ControllerType_String = sb.ToString().Trim();
                             if (Error == ETrackedPropertyError.TrackedProp_Success)
                             {
@@ -240,6 +241,7 @@ namespace VR_Runtime
                                     L_vR_Device = VR_Device.MR;
                                     L_Device_index = device_index;
                                     L_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    L = false;
                                     break;
                                 }
                                 else if (L_Prop_ControllerType_String.Equals("oculus_touch"))
@@ -247,6 +249,7 @@ namespace VR_Runtime
                                     L_vR_Device = VR_Device.Oculus;
                                     L_Device_index = device_index;
                                     L_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    L = false;
                                     break;
                                 }
                                 else if (L_Prop_ControllerType_String.Equals("vive_controller"))
@@ -254,6 +257,7 @@ namespace VR_Runtime
                                     L_vR_Device = VR_Device.VIVE;
                                     L_Device_index = device_index;
                                     L_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    L = false;
                                     break;
                                 }
                                 else if (L_Prop_ControllerType_String.Equals("knuckles"))
@@ -261,6 +265,7 @@ namespace VR_Runtime
                                     L_vR_Device = VR_Device.Index;
                                     L_Device_index = device_index;
                                     L_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    L = false;
                                     break;
                                 }
                                 else if (L_Prop_ControllerType_String.Equals("vive_cosmos_controller"))
@@ -268,6 +273,7 @@ namespace VR_Runtime
                                     L_vR_Device = VR_Device.Cosmos;
                                     L_Device_index = device_index;
                                     L_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    L = false;
                                     break;
                                 }
                                 else if (L_Prop_ControllerType_String.Equals("hpmotioncontroller"))
@@ -275,17 +281,20 @@ namespace VR_Runtime
                                     L_vR_Device = VR_Device.MR;
                                     L_Device_index = device_index;
                                     L_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    L = false;
                                     break;
                                 }
                             }
                         }
                     }
+                    if (L) { L_Prop_ControllerType_String = L_Type; }
                 }
 
                 // Runs after the left scan, so L_Device_index may already be the index the left
                 // scan found, and that device is skipped.
                 if (R)
                 {
+                    string R_Type = R_Prop_ControllerType_String;
                     for (uint device_index = 1; device_index <= 64; device_index++)
                     {
                         if (device_index != L_Device_index)
@@ -300,6 +309,7 @@ namespace VR_Runtime
                                     R_vR_Device = VR_Device.MR;
                                     R_Device_index = device_index;
                                     R_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    R = false;
                                     break;
                                 }
                                 else if (R_Prop_ControllerType_String.Equals("oculus_touch"))
@@ -307,6 +317,7 @@ namespace VR_Runtime
                                     R_vR_Device = VR_Device.Oculus;
                                     R_Device_index = device_index;
                                     R_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    R = false;
                                     break;
                                 }
                                 else if (R_Prop_ControllerType_String.Equals("vive_controller"))
@@ -314,6 +325,7 @@ namespace VR_Runtime
                                     R_vR_Device = VR_Device.VIVE;
                                     R_Device_index = device_index;
                                     R_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    R = false;
                                     break;
                                 }
                                 else if (R_Prop_ControllerType_String.Equals("knuckles"))
@@ -321,6 +333,7 @@ namespace VR_Runtime
                                     R_vR_Device = VR_Device.Index;
                                     R_Device_index = device_index;
                                     R_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    R = false;
                                     break;
                                 }
                                 else if (R_Prop_ControllerType_String.Equals("vive_cosmos_controller"))
@@ -328,6 +341,7 @@ namespace VR_Runtime
                                     R_vR_Device = VR_Device.Cosmos;
                                     R_Device_index = device_index;
                                     R_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    R = false;
                                     break;
                                 }
                                 else if (R_Prop_ControllerType_String.Equals("hpmotioncontroller"))
@@ -335,11 +349,13 @@ namespace VR_Runtime
                                     R_vR_Device = VR_Device.MR;
                                     R_Device_index = device_index;
                                     R_Prop_ModelNumber_String = sb.ToString().Trim();
+                                    R = false;
                                     break;
                                 }
                             }
                         }
                     }
+                    if (R) { R_Prop_ControllerType_String = R_Type; }
                 }
                 // Still returns false when the left scan finds nothing, even if the right
                 // controller resolved fine.

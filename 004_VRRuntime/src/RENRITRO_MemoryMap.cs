@@ -107,9 +107,8 @@ namespace VR_Runtime
         public unsafe void Map_Write_SharedData(SharedData data)
         {
             byte[] sendByte = StructToBytes(data, 32);
-            // The check is strictly less than, so a payload exactly MapLength bytes long is
-            // silently dropped, for example 1024 bytes into the default 1024-byte map.
-            if (sendByte.Length < max_maplength)
+            // A payload longer than MapLength is dropped; one exactly MapLength bytes long fits.
+            if (sendByte.Length <= max_maplength)
             {
                 Copy(sendByte, addr_mapFile);
             }
@@ -117,10 +116,10 @@ namespace VR_Runtime
 
         public unsafe void Map_Write(string data)
         {
-            // Encoding.Default is the system ANSI code page. No terminator is added, so a shorter
-            // string leaves the tail of the previous content in place.
-            byte[] sendByte = System.Text.Encoding.Default.GetBytes(data);
-            if (sendByte.Length < max_maplength)
+            // Encoding.Default is the system ANSI code page. A terminator is added, so a shorter
+            // string ends before the tail of the previous content.
+            byte[] sendByte = System.Text.Encoding.Default.GetBytes(data + "\0");
+            if (sendByte.Length <= max_maplength)
             {
                 Copy(sendByte, addr_mapFile);
             }
@@ -128,7 +127,7 @@ namespace VR_Runtime
 
         public unsafe void Map_Write(byte[] data)
         {
-            if (data.Length < max_maplength)
+            if (data.Length <= max_maplength)
             {
                 Copy(data, addr_mapFile);
             }
@@ -137,7 +136,7 @@ namespace VR_Runtime
         public unsafe void Map_Write(object data, int data_length)
         {
             byte[] sendByte = StructToBytes(data, data_length);
-            if (sendByte.Length < max_maplength)
+            if (sendByte.Length <= max_maplength)
             {
                 Copy(sendByte, addr_mapFile);
             }
@@ -145,9 +144,9 @@ namespace VR_Runtime
 
         public byte[] Map_Read()
         {
-            // Always reads at most 1024 bytes, whatever MapLength was, and stops early after the
-            // first zero byte, which is copied too.
-            byte[] buffer = new byte[1024];
+            // Reads at most MapLength bytes and stops early after the first zero byte, which is
+            // copied too.
+            byte[] buffer = new byte[max_maplength];
             byteCopy(buffer, addr_mapFile);
             return buffer;
         }
