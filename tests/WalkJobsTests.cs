@@ -77,6 +77,11 @@ namespace VRWalker.Tests
                 xml.Save(config);
                 for (int i = 0; i < 10; i++) { Sensors(sensors, i % 2 == 0 ? 30000 : 8192, 8192); Thread.Sleep(250); }
                 Assert.Equal(0.0, Speed());
+                // A config read while half-written is read again on the next pass; WALK runs on.
+                File.WriteAllText(config, "<root><DeadZone Value=\"\"/>");
+                Thread.Sleep(2500);
+                xml.Save(config);
+                Assert.Equal(true, call("Interface_WALK_Runtime_Is_Open", null));
 
                 // STOP: the output is left at a standstill and stays there.
                 call("Interface_WALK_Runtime_Stop", null);
@@ -91,6 +96,11 @@ namespace VRWalker.Tests
                 Thread.Sleep(1500);
                 for (int i = 0; i < 4; i++) { Sensors(sensors, i % 2 == 0 ? 8192 : 30000, 8192); Thread.Sleep(250); }
                 Assert.Equal(0.0, Speed());
+
+                // The left hand switched off: its record is written anew, with no tail of the old one.
+                File.WriteAllLines(devices, new[] { "0;HMD;Invalid;vive_pro;VIVE Pro MV;1;Running_OK" });
+                for (int i = 0; i < 50 && !((string)call("Interface_WALK_Runtime_Get_VR_Device_L_Controller", null)).StartsWith("None"); i++) Thread.Sleep(100);
+                Assert.Equal("None******", call("Interface_WALK_Runtime_Get_VR_Device_L_Controller", null));
 
                 call("Interface_WALK_Runtime_Close", null);
                 Thread.Sleep(500);

@@ -125,6 +125,11 @@ namespace VRWalker.Tests
             ((RadioButton)Field(modeForm, "radioButton_Direction_Controller")).Checked = true;
             // "2" + linear 0 (loaded from the code 0) + direction 1 + right 1 + trigger 3, read as hex.
             Assert.Equal(0x20113, Static("GalbeRio.InSteamDriver", "InSteamMode"));
+            // Opened again, the form loads that code back whole.
+            var again = new GameMode_Form();
+            Assert.Equal(0x20113, Static("GalbeRio.InSteamDriver", "InSteamMode"));
+            Assert.True(((RadioButton)Field(again, "radioButton_Direction_Controller")).Checked);
+            again.Dispose();
 
             // A key captured by KeyboardRead_Form becomes the forward key.
             Type keyboard = typeof(MainForm).Assembly.GetType("GalbeRio.Runtime.KeyboardDriver");

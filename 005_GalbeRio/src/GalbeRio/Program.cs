@@ -26,7 +26,7 @@ namespace GalbeRio
             MainForm.Show_Type = ComUtility.Runtime_Show_Type.Runtime_Debuggging;
 
             bool RunApp = true;
-            Mutex mutex = new Mutex();
+            Mutex mutex = new Mutex(true);
 
             if (ComUtility.KATIO == ComUtility.KATIO_VERSION.Developer)
             {

@@ -224,7 +224,7 @@ namespace GalbeRio
             this.Slide.BorderColor = System.Drawing.Color.FromArgb(5, 195, 222);
             this.Slide.BorderSize = 3;
             this.Slide.Controls.Add(this.Slide_Value);
-            this.Slide.Location = new System.Drawing.Point(86, 0);
+            this.Slide.Location = new System.Drawing.Point(57, 0);
             this.Slide.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
             this.Slide.Name = "Slide";
             this.Slide.Size = new System.Drawing.Size(20, 16);

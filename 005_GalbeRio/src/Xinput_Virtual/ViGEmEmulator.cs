@@ -31,7 +31,7 @@ namespace Xinput_Virtual {
 
         public void Close() {
             Installed = false;
-            client.Dispose();
+            client?.Dispose();
         }
 
         private bool Initialize() {

@@ -55,6 +55,7 @@ namespace GalbeRio.Runtime
                 size = Marshal.SizeOf(structObj);
             }
             IntPtr structPtr = Marshal.AllocHGlobal(size);
+            Marshal.Copy(new byte[size], 0, structPtr, size);
             try
             {
                 //将结构体拷到分配好的内存空间
@@ -85,7 +86,7 @@ namespace GalbeRio.Runtime
         public void Map_Write_SharedData(SharedData data)
         {
             // The shared block always gets 32 bytes, more than the two ints; the bytes after the
-            // first eight come from unwritten native memory.
+            // first eight are zero.
             byte[] bytes = StructToBytes(data, 32);
             // The write is skipped when the bytes do not fit strictly below the mapping size, so
             // nothing is written at exactly max_maplength.
@@ -113,13 +114,12 @@ namespace GalbeRio.Runtime
         public void Map_Write(string data)
         {
             
-            // Text is written in the system ANSI code page but read back as UTF-8, so non-ASCII
-            // text may not round-trip.
-            byte[] bytes = Encoding.Default.GetBytes(data);
+            // Text is written in the system ANSI code page, as Map_Read reads it back.
+            byte[] bytes = Encoding.Default.GetBytes(data + "\0");
             if (bytes.Length < max_maplength)
             {
-                // No terminator is written, so a shorter string leaves the tail of an earlier
-                // longer one in place unless Map_Clear runs first.
+                // A terminator is written, so a shorter string ends before the tail of an earlier
+                // longer one.
                 Marshal.Copy(bytes, 0, addr_mapFile, bytes.Length);
             }
         }
@@ -165,8 +165,8 @@ namespace GalbeRio.Runtime
         {
             String_Byte data = (String_Byte)Marshal.PtrToStructure(addr_mapFile, typeof(String_Byte));
             
-            // Trailing zero bytes decode as NUL characters and stay in the returned string.
-            string value = Encoding.UTF8.GetString(data.data);
+            // Trailing zero bytes are cut from the returned string.
+            string value = Encoding.Default.GetString(data.data).TrimEnd('\0');
 
             return value;
         }

@@ -155,8 +155,16 @@ namespace GalbeRio.Walker
                 // The first load happens one second after start, not immediately.
                 System.Threading.Thread.Sleep(1000);
                 // This runs on the polling thread. MessageBox.Show blocks, so polling pauses until
-                // a missing-file box is dismissed.
-                LoadXML(MainForm.devicesConfigPatch);
+                // a missing-file box is dismissed. A file that cannot be read or parsed now, such
+                // as one half-written by an editor, is read again on the next pass.
+                try
+                {
+                    LoadXML(MainForm.devicesConfigPatch);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e.ToString());
+                }
             }
         }
 
@@ -209,8 +217,8 @@ namespace GalbeRio.Walker
 
                 XmlElement xmlElement = xmlDocument.DocumentElement;
                 // If a tag appears twice, the last one wins, and a missing tag keeps the previous
-                // value. A missing Value attribute or a bad number makes float.Parse throw, and
-                // neither this method nor CheckXML catches it.
+                // value. A missing Value attribute or a bad number makes float.Parse throw out of
+                // this method to CheckXML.
                 foreach (XmlElement item in xmlElement.GetElementsByTagName("DeadZone"))
                 {
                     // Invariant culture reads "0.5" the same under locales that use a comma

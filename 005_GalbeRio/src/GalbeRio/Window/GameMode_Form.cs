@@ -148,10 +148,16 @@ namespace GalbeRio.Window
       // The unpacking mirrors Config_Trans_inSteamCode: bits 12-15 hold linear, bits 8-11
       // direction, bits 4-7 hand and bits 0-3 component. The leading nibble is not read.
       InSteamDriver.Linear linear = (InSteamDriver.Linear)((InSteamDriver.InSteamMode >> 12) % 16);
-      // Each field is set before its radio is checked. The check fires the matching CheckedChanged
-      // handler, which writes InSteamMode back from the cached fields, so the field must already
-      // hold the loaded value.
+      // All four fields are set before any radio is checked. A check fires the matching
+      // CheckedChanged handler, which writes InSteamMode back from the cached fields, so they must
+      // already hold the loaded values.
       this.insteam_linear = linear;
+      InSteamDriver.Direction direction = (InSteamDriver.Direction)((InSteamDriver.InSteamMode >> 8) % 16);
+      this.insteam_direction = direction;
+      InSteamDriver.LeftRight leftRight = (InSteamDriver.LeftRight)((InSteamDriver.InSteamMode >> 4) % 16);
+      this.insteam_leftright = leftRight;
+      InSteamDriver.ControlComponent controlComponent = (InSteamDriver.ControlComponent)(InSteamDriver.InSteamMode % 16);
+      this.insteam_controlcomponent = controlComponent;
       if (linear == InSteamDriver.Linear.Linear_No)
       {
         this.radioButton_Linear_No.Checked = true;
@@ -160,8 +166,6 @@ namespace GalbeRio.Window
       {
         this.radioButton_Linear_Yes.Checked = true;
       }
-      InSteamDriver.Direction direction = (InSteamDriver.Direction)((InSteamDriver.InSteamMode >> 8) % 16);
-      this.insteam_direction = direction;
       if (direction == InSteamDriver.Direction.Direction_HMD)
       {
         this.radioButton_Direction_HMD.Checked = true;
@@ -175,8 +179,6 @@ namespace GalbeRio.Window
         // Any direction value other than HMD or Controller shows as HMD-Body.
         this.radioButton_Direction_HMD_Body.Checked = true;
       }
-      InSteamDriver.LeftRight leftRight = (InSteamDriver.LeftRight)((InSteamDriver.InSteamMode >> 4) % 16);
-      this.insteam_leftright = leftRight;
       if (leftRight == InSteamDriver.LeftRight.Left)
       {
         this.radioButton_Left.Checked = true;
@@ -186,8 +188,6 @@ namespace GalbeRio.Window
         // Any value other than Left shows as Right.
         this.radioButton_Right.Checked = true;
       }
-      InSteamDriver.ControlComponent controlComponent = (InSteamDriver.ControlComponent)(InSteamDriver.InSteamMode % 16);
-      this.insteam_controlcomponent = controlComponent;
       if (controlComponent == InSteamDriver.ControlComponent.TouchpadTouch)
       {
         this.radioButton_TouchpadTouch.Checked = true;

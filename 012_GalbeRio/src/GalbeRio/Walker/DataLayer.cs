@@ -143,7 +143,15 @@ namespace GalbeRio.Walker
                 // The first read happens one second after StartLayer, not at once, and each later
                 // read waits a full second after the previous one finished.
                 Thread.Sleep(1000);  //每 1s 检查一次
-                LoadXML(MainForm.devicesConfigPatch);
+                // A file that cannot be read or parsed now, such as one half-written by an
+                // editor, is read again on the next pass.
+                try
+                {
+                    LoadXML(MainForm.devicesConfigPatch);
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
