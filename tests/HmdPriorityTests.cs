@@ -19,7 +19,7 @@ namespace VRWalker.Tests
             File.WriteAllLines(without, new[] { "[Other]", "SteamVR=1" });
 
             Assert.Equal(0, Call("Interface_Edit_From_Fullpath", with));
-            Assert.Equal(new[] { "[Other]", "SteamVR=1", "[HMDPluginPriority]", "SteamVR=20", "OculusRift=10", "[Next]", "OculusRift=10" }, File.ReadAllLines(with));
+            Assert.Equal(new[] { "[Other]", "SteamVR=1", "[HMDPluginPriority]", "SteamVR=20", "OculusRift=10", "[Next]", "OculusRift=2" }, File.ReadAllLines(with));
             Assert.Equal(0, Call("Interface_Edit_From_Fullpath", without));
             Assert.Equal(new[] { "[Other]", "SteamVR=1", "", "[HMDPluginPriority]", "SteamVR=20", "OculusRift=10" }, File.ReadAllLines(without));
             Assert.Equal(-1, Call("Interface_Edit_From_Fullpath", Path.Combine(dir, "none.ini")));

@@ -130,12 +130,13 @@ namespace TORTALIX
             {
                 if (!editflag)
                 {
-                    // Once the section header has been seen, the flag stays set, so every later
-                    // line is checked, including lines in sections that follow.
+                    // Once the section header has been seen, the flag stays set, and the lines
+                    // up to the next section header are checked.
                     if (lines[index].Trim().Equals("[HMDPluginPriority]")) { editflag = true; }
                 }
                 if (editflag)
                 {
+                    if (lines[index].Trim().StartsWith("[") && !lines[index].Trim().Equals("[HMDPluginPriority]")) { break; }
                     if (lines[index].Trim().ToString().Contains("SteamVR="))
                     {
                         // The whole line is replaced, so any leading spaces or trailing text on it
