@@ -25,6 +25,15 @@ namespace VRWalker.Tests
             Assert.True((bool)Call("Interface_Get_Unzip_status"));
             Assert.Equal(2, Call("Interface_Get_Unzip_Count"));
             Assert.Equal("beta", File.ReadAllText(Path.Combine(dest, "sub", "b.txt")));
+
+            // A corrupt archive ends its run with nothing extracted, and the next run may start.
+            string bad = Path.Combine(Host.TempDir(), "bad.zip");
+            File.WriteAllText(bad, "not a zip");
+            Assert.Equal(0, Call("Interface_Unzip_File", bad, dest));
+            for (int i = 0; i < 200 && !(bool)Call("Interface_Get_Unzip_status"); i++) Thread.Sleep(50);
+            Assert.Equal(0, Call("Interface_Get_Unzip_Count"));
+            Thread.Sleep(100);
+            Assert.Equal(0, Call("Interface_Unzip_File", zip, dest));
         }
     }
 }

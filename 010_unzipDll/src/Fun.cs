@@ -82,7 +82,15 @@ namespace unzip_Dll
 
         static void unzip_thread_events()
         {
-            ExtractZipFile(zip_file_path, unzip_path, null, update_Progress, 3, unzip_file_suceee);
+            // A corrupt archive or a locked target ends the run early; the count then shows how
+            // many files were extracted.
+            try
+            {
+                ExtractZipFile(zip_file_path, unzip_path, null, update_Progress, 3, unzip_file_suceee);
+            }
+            catch (Exception)
+            {
+            }
 
 
             // Finished is set before the running flag is cleared, so a caller may briefly see
