@@ -63,10 +63,10 @@ namespace VRWalker.Tests
                 Assert.Equal(66, ImuDevice.setfront);
                 Click(form, "button_reset_Click");
                 Assert.Equal(new[] { "65", "55" }, new[] { WalkTests.Config(dir, "setfront"), WalkTests.Config(dir, "setback") });
-                // Yaw calibration: realyaw 300 with the headset at 90° (256 units) keeps 44; at 180°, 300 - 512 wraps to 811.
+                // Yaw calibration: realyaw 300 with the headset at 90° (256 units) keeps 44; at 180°, 300 - 512 wraps to 812.
                 MainForm.HMD = 180;
                 Click(form, "skinButton2_Click_1");
-                Assert.Equal("811", WalkTests.Config(dir, "yaw"));
+                Assert.Equal("812", WalkTests.Config(dir, "yaw"));
                 ((CheckBox)Field(form, "checkBox_BackMode")).Checked = false;
                 Assert.Equal("0", WalkTests.Config(dir, "BackMode_Walk"));
                 Assert.False(GalbeRio.Common.ComUtility.Back_Mode);

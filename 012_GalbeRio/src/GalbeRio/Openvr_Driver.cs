@@ -208,7 +208,8 @@ namespace GalbeRio
                     // the first one whose type is a known controller family. Index 0 is the HMD,
                     // so the scan starts at 1. The right hand's index is skipped so both hands
                     // never resolve to the same controller. If nothing matches, the type stays
-                    // None.
+                    // None and the type string keeps the caller's value.
+                    string L_Type = L_Prop_ControllerType_String;
                     for (UInt32 i = 1; i <= Valve.VR.OpenVR.k_unMaxTrackedDeviceCount; i++)
                     {
                         if (i != righthand)
@@ -253,12 +254,14 @@ namespace GalbeRio
                             }
                         }
                     }
+                    if (lefthand > Valve.VR.OpenVR.k_unMaxTrackedDeviceCount) { L_Prop_ControllerType_String = L_Type; }
                 }
 
                 if (r_id_err)
                 {
                     // This runs after the left-hand scan on purpose, so it sees the index the left
                     // scan may just have claimed and skips it.
+                    string R_Type = R_Prop_ControllerType_String;
                     for (UInt32 i = 1; i <= Valve.VR.OpenVR.k_unMaxTrackedDeviceCount; i++)
                     {
                         if (i != lefthand)
@@ -301,6 +304,7 @@ namespace GalbeRio
                             }
                         }
                     }
+                    if (righthand > Valve.VR.OpenVR.k_unMaxTrackedDeviceCount) { R_Prop_ControllerType_String = R_Type; }
                 }
             }
             else return;

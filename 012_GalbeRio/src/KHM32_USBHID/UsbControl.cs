@@ -390,8 +390,10 @@ namespace KHM32_USBHID
         {
             //releasing the resource
             SetupDiDestroyDeviceInfoList(hDevInfo);
+            hDevInfo = IntPtr.Zero;
             // Closes the device handle opened by CT_CreateFile.
             CloseHandle(HidHandle);
+            HidHandle = -1;
         }
         private bool UsbConnect(string VID, string PID)
         {
@@ -402,7 +404,8 @@ namespace KHM32_USBHID
                 System.Guid HidGuid = System.Guid.Empty;
                 //read the Hid Guid.
                 HidD_GetHidGuid(ref HidGuid);
-                //connect the USB device
+                //connect the USB device; a reconnect first releases the list of the last pass
+                if (hDevInfo != IntPtr.Zero) { SetupDiDestroyDeviceInfoList(hDevInfo); }
                 hDevInfo = SetupDiGetClassDevs(ref HidGuid, 0, IntPtr.Zero, DIGCF.DIGCF_PRESENT | DIGCF.DIGCF_DEVICEINTERFACE);
                 int iMemberIndex = 0;
                 SP_DEVICE_INTERFACE_DATA spDiDat = new SP_DEVICE_INTERFACE_DATA();
@@ -427,11 +430,13 @@ namespace KHM32_USBHID
                     Marshal.StructureToPtr(tdn, pDetail, false);
                     if (!SetupDiGetDeviceInterfaceDetail(hDevInfo, ref spDiDat, pDetail, iBuffSize, ref iBuffSize, dev_info_data))
                     {
+                        Marshal.FreeHGlobal(pDetail);
                         return false;
                     }
                     // The device path string starts right after the 4-byte cbSize field of the
                     // detail block, so it is read from pDetail plus 4.
                     string strTmp = Marshal.PtrToStringAuto((IntPtr)((int)pDetail + 4));
+                    Marshal.FreeHGlobal(pDetail);
                     if (CheckDeviceName(strTmp, giVID, giPID) == true)
                     {
                         InDriveName = strTmp;
@@ -544,8 +549,10 @@ namespace KHM32_USBHID
                 {
                     HIDD_ATTRIBUTES attributes = new HIDD_ATTRIBUTES();
                     HidD_GetAttributes((IntPtr)preAddress, ref attributes);
-                    // The last path that opens becomes HidHandle. UsbConnect stops at the first
-                    // match, so the list holds at most one path.
+                    // The last path that opens becomes HidHandle, and a handle still open from an
+                    // earlier pass is closed. UsbConnect stops at the first match, so the list
+                    // holds at most one path.
+                    if (HidHandle != -1) { CloseHandle(HidHandle); }
                     HidHandle = preAddress;
                     result = true;
                 }

@@ -148,7 +148,7 @@ namespace GalbeRio.Window
         {
           ComUtility.walk_Log.WriteLog(LogFile.Trace, "Config File Corrupted, Create Again    \r\n");
           // A config that fails to parse is deleted and recreated with defaults, which drops any
-          // saved calibration. If that also fails, the form closes.
+          // saved calibration. If that also fails, the form closes and nothing more is started.
           File.Delete(devicesConfigPatch);
           ComUtility.walk_Log.WriteLog(LogFile.Trace, "Residual Config File Delete Sucess    \r\n");
           DeviceConfig.Create(devicesConfigPatch);
@@ -161,6 +161,7 @@ namespace GalbeRio.Window
         {
           ComUtility.walk_Log.WriteLog(LogFile.Error, "Config File Repair Failed:    \r\n" + e2.ToString());
           Close();
+          return;
         }
       }
 
@@ -650,10 +651,10 @@ namespace GalbeRio.Window
         if (((int)_yaw) == 1024)
           _yaw = 0;
         // The headset yaw is converted from degrees to the same units. For example, realyaw 100
-        // with HMD 90° gives 100 - 256 = -156, which wraps to 1023 - 156 = 867.
+        // with HMD 90° gives 100 - 256 = -156, which wraps to 1024 - 156 = 868.
         _yaw = _yaw - HMD * 1024.0 / 360.0;
         if (_yaw < 0.0)
-          _yaw = 1023 + _yaw;
+          _yaw = 1024 + _yaw;
         //xml yaw偏移(偏移值：yaw偏移值 = 反三角校正值 - yaw值)
         doc.SelectSingleNode("root/yaw").Attributes["Value"].InnerXml = ((int)_yaw).ToString();
         //寫入檔案
@@ -792,7 +793,8 @@ namespace GalbeRio.Window
     private void checkBox_BackMode_CheckedChanged(object sender, EventArgs e)
     {
       // The change is written to DevicesConfig.xml at once. Setting Checked from the constructor
-      // also runs this handler.
+      // also runs this handler. With no config loaded (its folder is missing) nothing is changed.
+      if (doc == null) { return; }
       if (checkBox_BackMode.Checked == true)
       {
         ComUtility.Back_Mode = true;
