@@ -47,10 +47,19 @@ namespace VRWalker.Tests
                     read = Host.Call("TORTALIX.Fun", "TORTALIX_IC", "Interface_Read_IC_Card_Fun");
                 }
                 Assert.Equal("AB12CD", read);
+
+                // The console: a line starts the server, 1 reads; it ends with its input.
+                Process console = Host.Start("TORTALIX_IC.exe", "", Host.RunFolder);
+                console.StandardInput.WriteLine("open");
+                string line = "0";
+                for (int i = 0; i < 10 && line == "0"; i++) { console.StandardInput.WriteLine("1"); line = console.StandardOutput.ReadLine(); }
+                Assert.Equal("AB12CD", line);
+                console.StandardInput.Close();
+                Assert.True(console.WaitForExit(5000));
             }
             finally
             {
-                Process.Start("pkill", "-f IC_Server.exe").WaitForExit();
+                Process.Start("pkill", "-f \"IC_Server.exe|TORTALIX_IC.exe\"").WaitForExit();
                 Environment.SetEnvironmentVariable("IC_CARD_FILE", null);
             }
         }

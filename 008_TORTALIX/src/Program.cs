@@ -35,13 +35,15 @@ namespace TORTALIX
      
         /// <summary>
         /// Typing "1" performs a read and prints the result, and any other line starts
-        /// IC_Server.exe and opens the mapping. The loop never ends.
+        /// IC_Server.exe and opens the mapping. The loop ends when standard input does.
         /// </summary>
         static void Main(string[] args)
         {
             while (true) //循环读取
             {
-                if (Console.ReadLine() == "1")
+                string line = Console.ReadLine();
+                if (line == null) return;
+                if (line == "1")
                 {
                     Console.WriteLine(IC_Server_Read());
                 }
