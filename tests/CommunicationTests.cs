@@ -145,8 +145,10 @@ namespace VRWalker.Tests
                 ReadUntil(console, "Please input state:");
                 console.StandardInput.WriteLine("after");
                 Assert.Equal("This PC State:   after", ReadUntil(console, "This PC State:"));
+                console.StandardInput.Close();
+                Assert.True(console.WaitForExit(5000));
             }
-            finally { guard.Dispose(); console.Kill(); }
+            finally { guard.Dispose(); if (!console.HasExited) console.Kill(); }
         }
     }
 }

@@ -220,6 +220,8 @@ namespace Communication
                 // client, 2 sends a state, anything else prints the connect flag.
                 Console.WriteLine("Please input commond :1.connect 2.change state");
                 readline = Console.ReadLine();
+                // The console ends with its input.
+                if (readline == null) return;
                 if (readline == "0")
                 {
                     
