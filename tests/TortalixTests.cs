@@ -150,7 +150,6 @@ namespace VRWalker.Tests
             Host.Hold("WALK_Status", new string('9', 1000));
             for (int i = 0; i < 20; i++) Assert.Equal(new string('9', 100), Call("Interface_Get_WALK_Runtime_Status"));
             GC.Collect();
-            Host.Hold("WALK_Status", "1_80_70_60_1");
             Assert.Equal(true, Call("Interface_WALK_Runtime_Start", 2, 1));
             Assert.Equal("START_2_1", Text("WALK_Memory"));
             Assert.Equal(true, Call("Interface_WALK_Runtime_Stop"));
