@@ -104,9 +104,13 @@ namespace VRWalker.Tests
             Assert.Equal("Server", server.Call(Fun, "Communication", "Interface_Server_Open", 0).ToString());
             Assert.Equal("Server", server.Call(Fun, "Communication", "Interface_Server_Open", 0).ToString());
             for (int i = 0; i < 2; i++)
+            {
                 using (var peer = new TcpClient("127.0.0.1", PortOf(dir)))
                     peer.GetStream().Write(new byte[] { (byte)'a', (byte)('0' + i) }, 0, 2);
-            Thread.Sleep(500);
+                // Each peer has its own receive thread: the first is given time to finish first.
+                Thread.Sleep(300);
+            }
+            Thread.Sleep(200);
             Assert.Equal("a1", server.Call(Fun, "Communication", "Interface_Get_Next_State"));
 
             // Host client: a failed second connect keeps the first link; when the server closes it,
