@@ -22,12 +22,12 @@ namespace Communication
             await Task.Delay(0);
             // input[0] must parse as an int: 0 opens a listener, 1 connects out, any other value
             // changes nothing and just returns the current role.
-            if ((int.Parse(input[0].ToString())) == 0)
+            if (int.Parse(input[0].ToString()) == 0)
             {
                 Create_Server_or_Client(Role.Server);
 
             }
-            else if ((int.Parse(input[0].ToString())) == 1)
+            else if (int.Parse(input[0].ToString()) == 1)
             {
                 Create_Server_or_Client(Role.Client);
             }
@@ -41,8 +41,7 @@ namespace Communication
             // Return codes: -2 no role yet, 1 server with no peer accepted yet, 0 sent, -1 send
             // threw.
             if (Local == Role.Error) { return -2; }
-            // Cast to int compares against Role.Server, whose value is 0 as the first enum member.
-            if (((int)Local == 0) && !Next_PC_Connect)
+            if (Local == Role.Server && !Next_PC_Connect)
             {
                 return 1;
             }
@@ -230,8 +229,7 @@ namespace Communication
                     // A closed peer makes Receive return 0: the socket is closed and the last
                     // state kept, so later sends to it fail.
                     if (num == 0) { socketServer.Close(); return; }
-                    string Msg = Encoding.UTF8.GetString(buffer, 0, num);
-                    Next_State = Msg;
+                    Next_State = Encoding.UTF8.GetString(buffer, 0, num);
                 }
                 catch { socketServer.Close(); return; }
             }
@@ -249,8 +247,7 @@ namespace Communication
                     int num = SocketClient.Receive(buffer);
                     // A broken link closes the socket, so the next send fails (-1).
                     if (num == 0) { SocketClient.Close(); return; }
-                    string Msg = Encoding.UTF8.GetString(buffer, 0, num);
-                    Next_State = Msg;
+                    Next_State = Encoding.UTF8.GetString(buffer, 0, num);
                 }
                 catch { SocketClient.Close(); return; }
             }

@@ -172,8 +172,7 @@ namespace Communication
                     byte[] buffer = new byte[1048576];
                     int num = socketServer.Receive(buffer);
                     if (num == 0) { socketServer.Close(); return; }
-                    string Msg = Encoding.UTF8.GetString(buffer, 0, num);
-                    Next_State = Msg;
+                    Next_State = Encoding.UTF8.GetString(buffer, 0, num);
                 }
                 catch { socketServer.Close(); return; }
             }
@@ -188,8 +187,7 @@ namespace Communication
                     byte[] buffer = new byte[1048576];
                     int num = SocketClient.Receive(buffer);
                     if (num == 0) { SocketClient.Close(); return; }
-                    string Msg = Encoding.UTF8.GetString(buffer, 0, num);
-                    Next_State = Msg;
+                    Next_State = Encoding.UTF8.GetString(buffer, 0, num);
                 }
                 catch { SocketClient.Close(); return; }
             }
@@ -274,7 +272,7 @@ namespace Communication
                 {
                     // Server role with no accepted peer is blocked here; a client, or an Error
                     // role, goes straight to Change_State.
-                    if ((int)Local == 0 && !Next_PC_Connect)
+                    if (Local == Role.Server && !Next_PC_Connect)
                     {
                         Console.WriteLine("Next PC Not Connect");
                     }
