@@ -13,7 +13,7 @@ namespace Active_Control
         {
             // args[0] throws IndexOutOfRangeException when no process name is given; the name
             // excludes the ".exe" extension.
-            String pname = args[0].ToString();
+            String pname = args[0];
             foreach(Process proc in Process.GetProcessesByName(pname))
             {
                 Console.WriteLine("Process Name:  " + pname);
