@@ -214,7 +214,7 @@ namespace TORTALIX
 		/// The starting value is captured when the class loads. The runtime Open methods later
 		/// reset it for modes B and C and append the file name.
 		/// </summary>
-		private static string devicesConfigPatch = Environment.CurrentDirectory;
+		private static string devicesConfigPath = Environment.CurrentDirectory;
 
 		private static System.Data.DataTable renritro_game_list;
 		private static Thread renritro_game_check_list_thread = null;
@@ -406,7 +406,7 @@ namespace TORTALIX
 		public async Task<object> Interface_GetMotherboardlNumber(object[] input)
 		{
 			await Task.Delay(0);
-			return GetMotherboardlNumber();
+			return GetMotherboardNumber();
 		}
 		public async Task<object> Interface_GetEthernetMacAddress(object[] input)
 		{
@@ -557,12 +557,12 @@ namespace TORTALIX
 		public async Task<object> Interface_WALK_Mini_Runtime_Game_Start(object[] input)
 		{
 			await Task.Delay(0);
-			return WALK_Mini_Runtime_Gama_Start((int)input[0], (int)input[1]);
+			return WALK_Mini_Runtime_Game_Start((int)input[0], (int)input[1]);
 		}
 		public async Task<object> Interface_WALK_Mini_Runtime_Game_Stop(object[] input)
 		{
 			await Task.Delay(0);
-			return WALK_Mini_Runtime_Gama_Stop();
+			return WALK_Mini_Runtime_Game_Stop();
 		}
 		public async Task<object> Interface_WALK_Mini_Runtime_Get_VR_Device_HMD(object[] input)
 		{
@@ -764,7 +764,7 @@ namespace TORTALIX
 		{
 			int len = Marshal.SizeOf(config);
 
-			RENRITRO_Haptic_Config_Command.Map_Write((object)config, len);
+			RENRITRO_Haptic_Config_Command.Map_Write(config, len);
 		}
 
 		/// <summary>
@@ -778,7 +778,7 @@ namespace TORTALIX
 			int len = Marshal.SizeOf(control);
 			control.command_index = haptic_control_command_index;
 
-			RENRITRO_Haptic_Control_Command.Map_Write((object)control, len);
+			RENRITRO_Haptic_Control_Command.Map_Write(control, len);
 		}
 		#endregion
 
@@ -836,7 +836,7 @@ namespace TORTALIX
 			int len = byteSrc.Length;
 			fixed (byte* p_src = byteSrc)
 			{
-				byte* p_dst = (byte*)(void*)dst;
+				byte* p_dst = (byte*)dst;
 				byte* p_temp = p_src;
 				for (int i = 0; i < len; i++)
 				{
@@ -856,7 +856,7 @@ namespace TORTALIX
 			fixed (byte* pDst = dst)
 			{
 				byte* pT = pDst;
-				byte* pS = (byte*)(void*)src;
+				byte* pS = (byte*)src;
 				byte c;
 				do
 				{
@@ -1156,9 +1156,9 @@ namespace TORTALIX
         }
         #endregion
         #region Steam游戏
-        private static void start_steam_game(int lanch_mode, string game_id)
+        private static void start_steam_game(int launch_mode, string game_id)
         {
-            if (lanch_mode == 0)
+            if (launch_mode == 0)
             {
                 Process.Start("explorer.exe", "steam://rungameid/" + game_id);
             }
@@ -1358,7 +1358,7 @@ namespace TORTALIX
                 ret = "-3";
                 return ret;
             }
-            Process process1 = new Process()
+            Process isInstalledProcess = new Process()
             {
                 StartInfo = new ProcessStartInfo
                 {
@@ -1368,10 +1368,10 @@ namespace TORTALIX
                     UseShellExecute = false
                 }
             };
-            process1.Start();
-            StreamReader read = process1.StandardOutput;
-            process1.WaitForExit();
-            if (read.ReadToEnd().ToString().TrimEnd().Equals("0"))
+            isInstalledProcess.Start();
+            StreamReader read = isInstalledProcess.StandardOutput;
+            isInstalledProcess.WaitForExit();
+            if (read.ReadToEnd().TrimEnd().Equals("0"))
             {
                 return "-1";
             }
@@ -1392,7 +1392,7 @@ namespace TORTALIX
             {
                 return "-2";
             }
-            ret = read.ReadToEnd().ToString().TrimEnd();
+            ret = read.ReadToEnd().TrimEnd();
             return ret;
         }
         #endregion
@@ -1577,18 +1577,18 @@ namespace TORTALIX
         /// </summary>
         private static void WALK_Mini_Runtime_Open(object[] input)
         {
-            devicesConfigPatch = Environment.CurrentDirectory;
+            devicesConfigPath = Environment.CurrentDirectory;
             if (input[0].ToString() == "B")
             {
-                devicesConfigPatch = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
+                devicesConfigPath = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
             }
 
             if (input[0].ToString() == "C")
             {
-                devicesConfigPatch = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio";
+                devicesConfigPath = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio";
             }
 
-            devicesConfigPatch += "\\DevicesConfig.xml";
+            devicesConfigPath += "\\DevicesConfig.xml";
 
             // The command line is built as: this process id, the mode, the count, then each
             // argument in double quotes with inner quotes escaped. For example, pid 1234, mode
@@ -1928,11 +1928,11 @@ namespace TORTALIX
         {
             try
             {
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 doc.SelectSingleNode("root/CCS").Attributes["Value"].InnerXml = status.ToString();
 
-                doc.Save(devicesConfigPatch);
+                doc.Save(devicesConfigPath);
             }
             catch
             {
@@ -1998,7 +1998,7 @@ namespace TORTALIX
             try
             {
                 int ret = 0;
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 XmlNodeList xnl = doc.SelectNodes("root/CCS");
 
@@ -2018,11 +2018,11 @@ namespace TORTALIX
         {
             try
             {
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 doc.SelectSingleNode("root/Back").Attributes["Value"].InnerXml = status.ToString();
 
-                doc.Save(devicesConfigPatch);
+                doc.Save(devicesConfigPath);
             }
             catch
             {
@@ -2080,7 +2080,7 @@ namespace TORTALIX
             try
             {
                 int ret = 0;
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 XmlNodeList xnl = doc.SelectNodes("root/Back");
 
@@ -2099,11 +2099,11 @@ namespace TORTALIX
         {
             try
             {
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 doc.SelectSingleNode("root/Lateral").Attributes["Value"].InnerXml = status.ToString();
 
-                doc.Save(devicesConfigPatch);
+                doc.Save(devicesConfigPath);
             }
             catch
             {
@@ -2162,7 +2162,7 @@ namespace TORTALIX
             try
             {
                 int ret = 0;
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 XmlNodeList xnl = doc.SelectNodes("root/Lateral");
 
@@ -2182,11 +2182,11 @@ namespace TORTALIX
         {
             try
             {
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 doc.SelectSingleNode("root/STEP").Attributes["Value"].InnerXml = status.ToString();
 
-                doc.Save(devicesConfigPatch);
+                doc.Save(devicesConfigPath);
             }
             catch
             {
@@ -2245,7 +2245,7 @@ namespace TORTALIX
             try
             {
                 int ret = 0;
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 XmlNodeList xnl = doc.SelectNodes("root/STEP");
 
@@ -2329,11 +2329,11 @@ namespace TORTALIX
 
             try
             {
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 doc.SelectSingleNode("root/Speed").Attributes["Value"].InnerXml = speed_k.ToString(CultureInfo.InvariantCulture);
 
-                doc.Save(devicesConfigPatch);
+                doc.Save(devicesConfigPath);
             }
             catch
             {
@@ -2397,7 +2397,7 @@ namespace TORTALIX
             try
             {
                 double ret = 0;
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 XmlNodeList xnl = doc.SelectNodes("root/Speed");
 
@@ -2421,11 +2421,11 @@ namespace TORTALIX
         {
             try
             {
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 doc.SelectSingleNode("root/Speed").Attributes["Value"].InnerXml = speed_k.ToString(CultureInfo.InvariantCulture);
 
-                doc.Save(devicesConfigPatch);
+                doc.Save(devicesConfigPath);
             }
             catch
             {
@@ -2488,7 +2488,7 @@ namespace TORTALIX
             try
             {
                 double ret = 0;
-                doc.Load(devicesConfigPatch);
+                doc.Load(devicesConfigPath);
 
                 XmlNodeList xnl = doc.SelectNodes("root/Speed");
 
@@ -2508,7 +2508,7 @@ namespace TORTALIX
         /// Writes "START_&lt;gameMode&gt;_&lt;newgamemode&gt;" plus a terminator into the game
         /// block. For example, (1, 0) becomes "START_1_0\0".
         /// </summary>
-        private static bool WALK_Mini_Runtime_Gama_Start(int gameMode, int newgamemode)
+        private static bool WALK_Mini_Runtime_Game_Start(int gameMode, int newgamemode)
         {
             if (WALK_Mini_GAME_Is_Open)
             {
@@ -2557,7 +2557,7 @@ namespace TORTALIX
             }
         }
 
-        private static bool WALK_Mini_Runtime_Gama_Stop()
+        private static bool WALK_Mini_Runtime_Game_Stop()
         {
             if (WALK_Mini_GAME_Is_Open)
             {
@@ -2819,18 +2819,18 @@ namespace TORTALIX
         /// </summary>
         private static void WALK_Runtime_Open(object[] input)
         {
-            devicesConfigPatch = Environment.CurrentDirectory;
+            devicesConfigPath = Environment.CurrentDirectory;
             if (input[0].ToString() == "B")
             {
-                devicesConfigPatch = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
+                devicesConfigPath = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
             }
 
             if (input[0].ToString() == "C")
             {
-                devicesConfigPatch = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio";
+                devicesConfigPath = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + "\\katio";
             }
 
-            devicesConfigPatch += "\\DevicesConfig.xml";
+            devicesConfigPath += "\\DevicesConfig.xml";
 
             string s = Process.GetCurrentProcess().Id.ToString() + " " + input[0].ToString() + " " + int.Parse(input[1].ToString()).ToString();
             for (int i = 0; i < int.Parse(input[1].ToString()); i++)
@@ -3688,7 +3688,7 @@ namespace TORTALIX
         /// <summary>
         /// First baseboard only. A null SerialNumber throws in ToString and yields an empty string.
         /// </summary>
-        private string GetMotherboardlNumber()
+        private string GetMotherboardNumber()
         {
             string motherboard_SerialNumber = String.Empty;
             try
