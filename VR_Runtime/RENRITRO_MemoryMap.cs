@@ -26,7 +26,7 @@ namespace VR_Runtime
         private static extern IntPtr CreateFileMapping(IntPtr hFile, uint lpAttributes, uint flProtect, uint dwMaximumSizeHigh, uint dwMaximumSizeLow, string lpName);
 
         [DllImport("Kernel32.dll", EntryPoint = "MapViewOfFile")]
-        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHight, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
+        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
 
         private uint max_maplength;
         public IntPtr addr_mapFile = new IntPtr(INVALID_HANDLE_VALUE);
