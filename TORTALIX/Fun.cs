@@ -100,7 +100,7 @@ namespace TORTALIX
 		[DllImport("Kernel32.dll")]
 		private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject,
 		uint dwDesiredAccess,
-		uint dwFileOffsetHight,
+		uint dwFileOffsetHigh,
 		uint dwFileOffsetLow,
 		uint dwNumberOfBytesToMap);
 
