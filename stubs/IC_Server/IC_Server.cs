@@ -1,4 +1,4 @@
-// Stand-in for IC_Server.exe, the card reader's server program that 008_TORTALIX starts: it creates
+// Stand-in for IC_Server.exe, the card reader's server program that TORTALIX_IC starts: it creates
 // the block IC_Server_Memory and, when it finds READ there, answers with the serial number of the card
 // on the reader. The card is the file named by IC_CARD_FILE (a line "serial <hex>"); with no card file
 // there is no answer, and the block keeps READ. The block is made through the kernel32 stand-in, so
