@@ -25,7 +25,7 @@ namespace TORTALIX
         private const int FILE_MAP_ALL_ACCESS = 0x0002;
         private const int FILE_MAP_WRITE = 0x0002;
 
-        private static IntPtr handle_Control = (IntPtr)0;
+        private static IntPtr handle_Control = IntPtr.Zero;
         private static IntPtr addr_Control;
         private static uint mapLength = 1024;
 
@@ -35,7 +35,7 @@ namespace TORTALIX
         private static extern IntPtr OpenFileMapping(uint dwDesiredAccess, Int32 bInheritHandle, string lpName);
 
         [DllImport("Kernel32.dll")] //声明要使用的DLL  
-        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHight, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
+        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
 
         /// <summary>
         /// Returns 0 whether or not the mapping could be opened; the outcome only shows up on the
@@ -66,7 +66,7 @@ namespace TORTALIX
             addr_Control = MapViewOfFile(handle_Control, FILE_MAP_WRITE, 0, 0, 0);
 
             // Only the mapping handle is checked, not the view address from MapViewOfFile.
-            if (handle_Control == (IntPtr)0) IC_Server_Memory_Open = false;
+            if (handle_Control == IntPtr.Zero) IC_Server_Memory_Open = false;
             else IC_Server_Memory_Open = true;
 
 
@@ -87,7 +87,7 @@ namespace TORTALIX
                 {
                     
                     Byte[] byteWrite = Encoding.Default.GetBytes("READ" + "\0");
-                    if (byteWrite.Length < (uint)mapLength) Copy(byteWrite, addr_Control);
+                    if (byteWrite.Length < mapLength) Copy(byteWrite, addr_Control);
                     // Gives the server one second to replace READ with its reply; every call
                     // blocks for at least this long.
                     Thread.Sleep(1000);
@@ -96,10 +96,10 @@ namespace TORTALIX
                     Byte[] readArray = new Byte[100];
                     byteCopy(readArray, addr_Control);
 
-                    string s1 = Encoding.Default.GetString(readArray, 0, readArray.Length);
+                    string reply = Encoding.Default.GetString(readArray, 0, readArray.Length);
                     // If the buffer still reads READ, the server has not answered and the result
                     // stays empty.
-                    if (s1.TrimEnd('\0') != "READ") read_buf = s1.TrimEnd('\0');
+                    if (reply.TrimEnd('\0') != "READ") read_buf = reply.TrimEnd('\0');
                 }
                 catch
                 {
@@ -115,7 +115,7 @@ namespace TORTALIX
                 addr_Control = MapViewOfFile(handle_Control, FILE_MAP_WRITE, 0, 0, 0);
 
 
-                if (handle_Control == (IntPtr)0)
+                if (handle_Control == IntPtr.Zero)
                 {
                     IC_Server_Memory_Open = false;
                     return "0";
@@ -128,13 +128,13 @@ namespace TORTALIX
                     {
                         
                         Byte[] byteWrite = Encoding.Default.GetBytes("READ" + "\0");
-                        if (byteWrite.Length < (uint)mapLength) Copy(byteWrite, addr_Control);
+                        if (byteWrite.Length < mapLength) Copy(byteWrite, addr_Control);
                         Thread.Sleep(1000);
 
                         Byte[] readArray = new Byte[100];
                         byteCopy(readArray, addr_Control);
-                        string s1 = Encoding.Default.GetString(readArray, 0, readArray.Length);
-                        if (s1.TrimEnd('\0') != "READ") read_buf = s1.TrimEnd('\0');
+                        string reply = Encoding.Default.GetString(readArray, 0, readArray.Length);
+                        if (reply.TrimEnd('\0') != "READ") read_buf = reply.TrimEnd('\0');
                     }
                     catch
                     {
@@ -156,14 +156,14 @@ namespace TORTALIX
         {
             fixed (byte* pSrc = byteSrc)
             {
-                byte* pResPic = (byte*)(void*)dst;
-                byte* pSourPic = pSrc;
+                byte* pDst = (byte*)dst;
+                byte* ps = pSrc;
 
                 for (int i = 0; i < byteSrc.Length; i++)
                 {
-                    *pResPic = *pSourPic;
-                    pResPic++;
-                    pSourPic++;
+                    *pDst = *ps;
+                    pDst++;
+                    ps++;
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace TORTALIX
             fixed (byte* pDst = dst)
             {
                 byte* dst_ptr = pDst;
-                byte* src_ptr = (byte*)(void*)src;
+                byte* src_ptr = (byte*)src;
                 for (int i = 0; i < dst.Length && i < mapLength; i++)
                 {
                     if ((*dst_ptr++ = *src_ptr++) == '\0') break;

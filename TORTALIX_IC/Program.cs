@@ -21,7 +21,7 @@ namespace TORTALIX
         private const int FILE_MAP_ALL_ACCESS = 0x0002;
         private const int FILE_MAP_WRITE = 0x0002;
 
-        private static IntPtr handle_Control = (IntPtr)0;
+        private static IntPtr handle_Control = IntPtr.Zero;
         private static IntPtr addr_Control;
         private static uint mapLength = 1024;
 
@@ -31,7 +31,7 @@ namespace TORTALIX
         private static extern IntPtr OpenFileMapping(uint dwDesiredAccess, Int32 bInheritHandle, string lpName);
 
         [DllImport("Kernel32.dll")] //声明要使用的DLL  
-        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHight, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
+        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
      
         /// <summary>
         /// Typing "1" performs a read and prints the result, and any other line starts
@@ -65,7 +65,7 @@ namespace TORTALIX
             handle_Control = OpenFileMapping(FILE_MAP_WRITE, 0, "IC_Server_Memory");
             addr_Control = MapViewOfFile(handle_Control, FILE_MAP_WRITE, 0, 0, 0);
 
-            if (handle_Control == (IntPtr)0) IC_Server_Memory_Open = false;
+            if (handle_Control == IntPtr.Zero) IC_Server_Memory_Open = false;
             else IC_Server_Memory_Open = true;
 
         
@@ -87,7 +87,7 @@ namespace TORTALIX
                 {
                     
                     Byte[] byteWrite = Encoding.Default.GetBytes("READ" + "\0");
-                    if (byteWrite.Length < (uint)mapLength) Copy(byteWrite, addr_Control);
+                    if (byteWrite.Length < mapLength) Copy(byteWrite, addr_Control);
                     // One second is allowed for the server to overwrite the request with its
                     // reply.
                     Thread.Sleep(1000);
@@ -95,9 +95,9 @@ namespace TORTALIX
                     Byte[] readArray = new Byte[100];
                     byteCopy(readArray, addr_Control);
 
-                    string s1 = Encoding.Default.GetString(readArray, 0, readArray.Length);
+                    string reply = Encoding.Default.GetString(readArray, 0, readArray.Length);
                     // An unchanged READ counts as no answer, and the read returns an empty string.
-                    if (s1.TrimEnd('\0') != "READ") read_buf = s1.TrimEnd('\0');
+                    if (reply.TrimEnd('\0') != "READ") read_buf = reply.TrimEnd('\0');
                 }
                 catch
                 {
@@ -113,7 +113,7 @@ namespace TORTALIX
                 addr_Control = MapViewOfFile(handle_Control, FILE_MAP_WRITE, 0, 0, 0);
 
 
-                if (handle_Control == (IntPtr)0)
+                if (handle_Control == IntPtr.Zero)
                 {
                     IC_Server_Memory_Open = false;
                     return "0";
@@ -126,13 +126,13 @@ namespace TORTALIX
                     {
                         
                         Byte[] byteWrite = Encoding.Default.GetBytes("READ" + "\0");
-                        if (byteWrite.Length < (uint)mapLength) Copy(byteWrite, addr_Control);
+                        if (byteWrite.Length < mapLength) Copy(byteWrite, addr_Control);
                         Thread.Sleep(1000);
 
                         Byte[] readArray = new Byte[100];
                         byteCopy(readArray, addr_Control);
-                        string s1 = Encoding.Default.GetString(readArray, 0, readArray.Length);
-                        if (s1.TrimEnd('\0') != "READ") read_buf = s1.TrimEnd('\0');
+                        string reply = Encoding.Default.GetString(readArray, 0, readArray.Length);
+                        if (reply.TrimEnd('\0') != "READ") read_buf = reply.TrimEnd('\0');
                     }
                     catch
                     {
@@ -153,14 +153,14 @@ namespace TORTALIX
         {
             fixed (byte* pSrc = byteSrc)
             {
-                byte* pResPic = (byte*)(void*)dst;
-                byte* pSourPic = pSrc;
+                byte* pDst = (byte*)dst;
+                byte* ps = pSrc;
 
                 for (int i = 0; i < byteSrc.Length; i++)
                 {
-                    *pResPic = *pSourPic;
-                    pResPic++;
-                    pSourPic++;
+                    *pDst = *ps;
+                    pDst++;
+                    ps++;
                 }
             }
         }
@@ -174,7 +174,7 @@ namespace TORTALIX
             fixed (byte* pDst = dst)
             {
                 byte* dst_ptr = pDst;
-                byte* src_ptr = (byte*)(void*)src;
+                byte* src_ptr = (byte*)src;
                 for (int i = 0; i < dst.Length && i < mapLength; i++)
                 {
                     if ((*dst_ptr++ = *src_ptr++) == '\0') break;
