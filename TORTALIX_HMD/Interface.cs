@@ -1,12 +1,8 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Win32;
-using System.IO.Pipes;
-using System.Security.Principal;
-using System.IO.Ports;
 
 namespace TORTALIX
 {
@@ -24,7 +20,7 @@ namespace TORTALIX
             EditFailed = -5,        //修改失败
         }
 
-        private static ArrayList game_librarys = new ArrayList(); //游戏库路径列表
+        private static ArrayList game_libraries = new ArrayList(); //游戏库路径列表
         private static RegistryKey steamKey = Registry.CurrentUser;    //注册表访问
 
         //通过Steam修改指定文件
@@ -73,25 +69,25 @@ namespace TORTALIX
             {
                 // The list is static and shared between calls, so it is cleared to keep paths from
                 // an earlier call out of this search.
-                game_librarys.Clear();
+                game_libraries.Clear();
                 // If the Steam registry key is missing, OpenSubKey returns null and the GetValue
                 // call throws. The catch below then reports that case as RegistError.
-                string steamEXE = (string)@steamKey.OpenSubKey(@"SOFTWARE\Valve\Steam", false).GetValue("SteamExe");
-                string steamDIC = "";
+                string steamEXE = (string)steamKey.OpenSubKey(@"SOFTWARE\Valve\Steam", false).GetValue("SteamExe");
+                string steamDir = "";
                 if (File.Exists(steamEXE))
                 {
-                    steamDIC = System.IO.Path.GetDirectoryName(steamEXE);
-                    Console.WriteLine("Steam Folder: " + steamDIC);
+                    steamDir = System.IO.Path.GetDirectoryName(steamEXE);
+                    Console.WriteLine("Steam Folder: " + steamDir);
                     Console.WriteLine();
-                    string steam_library_setting_path = steamDIC + @"\steamapps\libraryfolders.vdf";
+                    string steam_library_setting_path = steamDir + @"\steamapps\libraryfolders.vdf";
                     if (File.Exists(steam_library_setting_path))
                     {
-                        Steam_File_Analysis.Steam_File_To_Path(steam_library_setting_path, game_librarys);
+                        Steam_File_Analysis.Steam_File_To_Path(steam_library_setting_path, game_libraries);
                         // The default Steam library is added after the libraries read from the
                         // file, so those libraries are searched first and the first folder holding
                         // the file wins.
-                        game_librarys.Add(steamDIC + @"\steamapps\common");
-                        foreach (string path in game_librarys)
+                        game_libraries.Add(steamDir + @"\steamapps\common");
+                        foreach (string path in game_libraries)
                         {
                             if (File.Exists(path + @"\" + steam_relative_path))
                             {
@@ -126,7 +122,7 @@ namespace TORTALIX
             if (!File.Exists(config_full_path)) { return Error_Code.FileNotFound; }
             bool editflag = false;
             string[] lines = File.ReadAllLines(config_full_path);
-            for (int index = 0; index < lines.Count(); index++)
+            for (int index = 0; index < lines.Length; index++)
             {
                 if (!editflag)
                 {
@@ -137,13 +133,13 @@ namespace TORTALIX
                 if (editflag)
                 {
                     if (lines[index].Trim().StartsWith("[") && !lines[index].Trim().Equals("[HMDPluginPriority]")) { break; }
-                    if (lines[index].Trim().ToString().Contains("SteamVR="))
+                    if (lines[index].Trim().Contains("SteamVR="))
                     {
                         // The whole line is replaced, so any leading spaces or trailing text on it
                         // are dropped.
                         lines[index] = "SteamVR=20";
                     }
-                    if (lines[index].Trim().ToString().Contains("OculusRift="))
+                    if (lines[index].Trim().Contains("OculusRift="))
                     {
                         lines[index] = "OculusRift=10";
                     }
@@ -206,7 +202,7 @@ namespace TORTALIX
                 // appended.
                 if (matchres.Count == 3 && int.TryParse(matchres[0].Value, out num) && num > 0 && num < game_library_count_max)
                 {
-                    string path = matchres[2].Value.ToString().Replace(@"\\", @"\");
+                    string path = matchres[2].Value.Replace(@"\\", @"\");
                     game_library.Add(path + @"\steamapps\common");
                 }
             }
