@@ -86,7 +86,7 @@ namespace unzip_Dll
             // many files were extracted.
             try
             {
-                ExtractZipFile(zip_file_path, unzip_path, null, update_Progress, 3, unzip_file_suceee);
+                ExtractZipFile(zip_file_path, unzip_path, null, update_Progress, 3, unzip_file_completed);
             }
             catch (Exception)
             {
@@ -99,7 +99,7 @@ namespace unzip_Dll
             thread_start = false;
         }
 
-        static void unzip_file_suceee(object sender, ScanEventArgs e)
+        static void unzip_file_completed(object sender, ScanEventArgs e)
         {
             unzip_file_count += 1;
         }
