@@ -11,7 +11,7 @@ namespace Runtime_Debugging
         [DllImport("Kernel32.dll")]
         private static extern IntPtr OpenFileMapping(uint dwDesiredAccess, int bInheritHandle, string lpName);
         [DllImport("Kernel32.dll")]
-        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHight, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
+        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
         public static IntPtr handle_Debugging = IntPtr.Zero;
         public static UInt32 mapLength = 1024;
         public static IntPtr addr_Debugging;
