@@ -1,6 +1,5 @@
 using GalbeRio.Common;
 using GalbeRio.Walker;
-using GalbeRio.Comon;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

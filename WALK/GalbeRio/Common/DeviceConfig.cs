@@ -1,7 +1,7 @@
 using GalbeRio.Common;
 using System;
 using System.Xml;
-namespace GalbeRio.Comon
+namespace GalbeRio.Common
 {
     public  class DeviceConfig
     {
@@ -59,7 +59,7 @@ namespace GalbeRio.Comon
             // any element.
             XmlNode newNode = xmlDoc.DocumentElement.PrependChild(subElement);
             XmlAttribute xmlAttribute = xmlDoc.CreateAttribute("Value");
-            xmlAttribute.Value = value.ToString();
+            xmlAttribute.Value = value;
             newNode.Attributes.Append(xmlAttribute);
         }
     }
