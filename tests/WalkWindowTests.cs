@@ -174,7 +174,7 @@ namespace VRWalker.Tests
             var haptic = new Haptic_Control_Form();
             ((CheckBox)Field(haptic, "checkBox_haptic")).Checked = true;
             ((NumericUpDown)Field(haptic, "numericUpDown_lateral")).Value = 4;
-            Assert.Equal(true, Static("GalbeRio.HapticDriver", "Haptic_Moudle_Enable"));
+            Assert.Equal(true, Static("GalbeRio.HapticDriver", "Haptic_Module_Enable"));
             Assert.Equal(4, Static("GalbeRio.HapticDriver", "Haptic_Module_by_Lateral_Level"));
             Click(haptic, "button_lateral_test_Click");
             Assert.Equal(4, Static("GalbeRio.HapticDriver", "Vibrate_Test_Value"));

@@ -47,7 +47,7 @@ namespace GalbeRio
             }
             Haptic_Module_Exist_Last = Haptic_Module_Exist;
         }
-        public static bool Haptic_Moudle_Enable = false;
+        public static bool Haptic_Module_Enable = false;
         public static int Haptic_Module_by_VR_Controller_Level = 0;
         public static int Haptic_Module_by_VR_Controller_Default = 5;
         public static int Haptic_Module_by_Lateral_Level = 0;
@@ -119,7 +119,7 @@ namespace GalbeRio
 
             if (Haptic_Module_Exist)
             {
-                if (Haptic_Moudle_Enable)
+                if (Haptic_Module_Enable)
                 {
                     // The VR controller level applies only on the cycle where the command changes.
                     // The next unchanged cycle falls through to Event or the test.

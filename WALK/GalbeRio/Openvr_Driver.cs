@@ -35,7 +35,7 @@ namespace GalbeRio
         /// </summary>
         static RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_HMD = new RENRITRO_MemoryMap("VR_DEVICE_INFO_HMD", 1024);
         static RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_L_Controller = new RENRITRO_MemoryMap("VR_DEVICE_INFO_L_Controller", 1024);
-        static RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_R_COntroller = new RENRITRO_MemoryMap("VR_DEVICE_INFO_R_Controller", 1024);
+        static RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_R_Controller = new RENRITRO_MemoryMap("VR_DEVICE_INFO_R_Controller", 1024);
 
 
 
@@ -89,7 +89,7 @@ namespace GalbeRio
             // e.g. Index, "A", "B" gives "Index***A***B".
             RENRITRO_MemoryMap_VR_Device_HMD.Map_Write(HMD_VR_Device.ToString() + "***" + HMD_Prop_ControllerType_String_Runtime + "***" + HMD_Prop_ModelNumber_String_Runtime);
             RENRITRO_MemoryMap_VR_Device_L_Controller.Map_Write(L_Controller_VR_Device.ToString() + "***" + Left_Controller_Prop_ControllerType_String_Runtime + "***" + Left_Controller_Prop_ModelNumber_String_Runtime);
-            RENRITRO_MemoryMap_VR_Device_R_COntroller.Map_Write(R_Controller_VR_Device.ToString() + "***" + Right_Controller_Prop_ControllerType_String_Runtime + "***" + Right_Controller_Prop_ModelNumber_String_Runtime);
+            RENRITRO_MemoryMap_VR_Device_R_Controller.Map_Write(R_Controller_VR_Device.ToString() + "***" + Right_Controller_Prop_ControllerType_String_Runtime + "***" + Right_Controller_Prop_ModelNumber_String_Runtime);
 
         }
 

@@ -66,17 +66,17 @@ namespace GalbeRio
                     ComUtility.Master_Pid = int.Parse(args[0]);
 
                     // Any other letter leaves KATIO at None.
-                    if (args[1].ToString() == "B")
+                    if (args[1] == "B")
                     {
                         ComUtility.KATIO = ComUtility.KATIO_VERSION.B;
                     }
 
-                    if (args[1].ToString() == "C")
+                    if (args[1] == "C")
                     {
                         ComUtility.KATIO = ComUtility.KATIO_VERSION.C;
                     }
 
-                    for (int index = 0; index < int.Parse(args[2].ToString()); index++)
+                    for (int index = 0; index < int.Parse(args[2]); index++)
                     {
                         ComUtility.RENRITRO_Process.Add(args[index + 3]);
                     }

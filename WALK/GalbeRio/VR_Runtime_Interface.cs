@@ -84,10 +84,10 @@ namespace GalbeRio
         /// </summary>
         public static void VR_Runtime_Open()
         {
-            Process swf1 = new Process();
-            swf1.StartInfo.FileName = AppDomain.CurrentDomain.BaseDirectory + "\\VR_Runtime.exe";
-            swf1.StartInfo.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            swf1.Start();
+            Process vrRuntime = new Process();
+            vrRuntime.StartInfo.FileName = AppDomain.CurrentDomain.BaseDirectory + "\\VR_Runtime.exe";
+            vrRuntime.StartInfo.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            vrRuntime.Start();
         }
 
         /// <summary>

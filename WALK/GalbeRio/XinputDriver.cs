@@ -183,17 +183,17 @@ namespace GalbeRio
                     // cancelling closes the virtual device.
                     while (true)
                     {
-                        int count1 = 0;
+                        int connected = 0;
 
                         foreach (var test in xbox_controllers)
                         {
                             if (test.IsConnected)
                             {
-                                count1++;
+                                connected++;
                             }
                         }
                         
-                        if (count1 < 2)
+                        if (connected < 2)
                         {
                             Tips_Form tip = new Tips_Form("Please connect your \r\nXbox controllers to your PC, then click the \"OK\" button", "Xinput");
 

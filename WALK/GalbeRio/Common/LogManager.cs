@@ -7,12 +7,12 @@ namespace GalbeRio.Common
     public class LogManager
     {
         string LogPath = string.Empty;
-        string LogFielPrefix = string.Empty;
+        string LogFilePrefix = string.Empty;
 
         public LogManager(string path, string classification)
         {
             LogPath = path;
-            LogFielPrefix = classification;
+            LogFilePrefix = classification;
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace GalbeRio.Common
                 // The parts are joined without a separator, so LogPath must end with one. For
                 // example, prefix "App", category Error and a date of 2024_03_05 give
                 // "App_Error_2024_03_05.Log", one file per category per day.
-                var sw = File.AppendText(LogPath + LogFielPrefix + "_" + logFile + "_" + DateTime.Now.ToString("yyyy_MM_dd") + ".Log");
+                var sw = File.AppendText(LogPath + LogFilePrefix + "_" + logFile + "_" + DateTime.Now.ToString("yyyy_MM_dd") + ".Log");
                 sw.WriteLine(DateTime.Now.ToString("======= yyyy-MM-dd HH:mm:ss ======="));
                 sw.WriteLine(msg);
                 // Closing right away lets the next call append to the same file.

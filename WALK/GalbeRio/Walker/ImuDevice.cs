@@ -10,10 +10,10 @@ namespace GalbeRio.Walker
         /// return. The ref arguments are written back by the native side.
         /// </summary>
         [DllImport("IRTracking.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int IRTracking_GetSpeed(ref double fBodySpeed, ref double fBodyDegree, ref int isForword, ref int action, int foot_In_Silent_Space_Count);
+        public static extern int IRTracking_GetSpeed(ref double fBodySpeed, ref double fBodyDegree, ref int isForward, ref int action, int foot_In_Silent_Space_Count);
 
         [DllImport("IRTracking.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int IRTracking_GetSpeed_For_Stomp(ref double fBodySpeed, ref double fBodyDegree, ref int isForword, ref int action);
+        public static extern int IRTracking_GetSpeed_For_Stomp(ref double fBodySpeed, ref double fBodyDegree, ref int isForward, ref int action);
 
 
         [DllImport("IRTracking.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -112,11 +112,11 @@ namespace GalbeRio.Walker
         public static double fRightZ;
 
 
-        public delegate void BodyDataHandler(object sencer, BodyEventArgs e);
+        public delegate void BodyDataHandler(object sender, BodyEventArgs e);
         public event BodyDataHandler DataReceived;
 
         public static int battery1 = 0;
-        public static int battrey2 = 0;
+        public static int battery2 = 0;
         public BodyEventArgs bodyEventArgs = new BodyEventArgs();
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace GalbeRio.Walker
         /// <summary>
         /// Starts at 1 and is filled by the native speed calls through its ref parameter.
         /// </summary>
-        public static int isForword = 1;
+        public static int isForward = 1;
         public static int Other_Action_Active = 0;
         public static bool Step_Mode = false;
         /// <summary>
@@ -189,7 +189,7 @@ namespace GalbeRio.Walker
 
         public static double FEET_VARIANCE = 0;
 
-        public static int Steo_Speed_K = 1;
+        public static int Step_Speed_K = 1;
         public static bool SIT_DOWN = false;
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace GalbeRio.Walker
         /// </summary>
         public static short FB = 0;
         public static int fb_data = 0;
-        public static int battrey_Back = 0;
+        public static int battery_Back = 0;
         public static bool Waist_mode = false;
         public static bool flag = false;
 

@@ -113,8 +113,8 @@ namespace GalbeRio.Walker
                 if (ImuDevice.mode == 0)
                 {
                     int waist_state = 0;
-                    ImuDevice.GET_WR_SENSORS_Data(ref ImuDevice.imu0ax, ref ImuDevice.imu0ay, ref ImuDevice.imu0az, ref ImuDevice.battery1, ref ImuDevice.imu1ax, ref ImuDevice.imu1ay, ref ImuDevice.imu1az, ref ImuDevice.battrey2);
-                    ImuDevice.GET_C_SENSORS_Data(ref ImuDevice.SSI, ref ImuDevice.FB, ref waist_state, ref ImuDevice.battrey_Back);
+                    ImuDevice.GET_WR_SENSORS_Data(ref ImuDevice.imu0ax, ref ImuDevice.imu0ay, ref ImuDevice.imu0az, ref ImuDevice.battery1, ref ImuDevice.imu1ax, ref ImuDevice.imu1ay, ref ImuDevice.imu1az, ref ImuDevice.battery2);
+                    ImuDevice.GET_C_SENSORS_Data(ref ImuDevice.SSI, ref ImuDevice.FB, ref waist_state, ref ImuDevice.battery_Back);
                     ImuDevice.Waist_mode = waist_state == 1;
                 }
                 Step(Tick_Seconds);
@@ -195,6 +195,6 @@ namespace GalbeRio.Walker
         /// </summary>
         public int getBattery1() { return ImuDevice.battery1; }
 
-        public int getBattery2() { return ImuDevice.battrey2; }
+        public int getBattery2() { return ImuDevice.battery2; }
     }
 }

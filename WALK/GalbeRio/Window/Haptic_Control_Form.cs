@@ -35,9 +35,9 @@ namespace GalbeRio.Window
         public Haptic_Control_Form()
         {
             InitializeComponent();
-            checkBox_haptic.Checked = HapticDriver.Haptic_Moudle_Enable;
+            checkBox_haptic.Checked = HapticDriver.Haptic_Module_Enable;
             // While the panel is disabled, every level box and Test button inside it is unusable.
-            panel_haptic.Enabled = HapticDriver.Haptic_Moudle_Enable;
+            panel_haptic.Enabled = HapticDriver.Haptic_Module_Enable;
             // NumericUpDown throws ArgumentOutOfRangeException if the value is outside 0..5. That
             // range comes from the default Minimum and the Maximum set in InitializeComponent, so
             // the stored levels must already be in it.
@@ -49,8 +49,8 @@ namespace GalbeRio.Window
 
         private void checkBox_haptic_CheckedChanged(object sender, EventArgs e)
         {
-            HapticDriver.Haptic_Moudle_Enable = checkBox_haptic.Checked;
-            panel_haptic.Enabled = HapticDriver.Haptic_Moudle_Enable;
+            HapticDriver.Haptic_Module_Enable = checkBox_haptic.Checked;
+            panel_haptic.Enabled = HapticDriver.Haptic_Module_Enable;
         }
 
         private void numericUpDown_controller_ValueChanged(object sender, EventArgs e)

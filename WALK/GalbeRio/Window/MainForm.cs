@@ -347,7 +347,7 @@ namespace GalbeRio.Window
     {
       while (true)
       {
-        if (ImuDevice.GET_WR_SENSORS_Data(ref ImuDevice.imu0ax, ref ImuDevice.imu0ay, ref ImuDevice.imu0az, ref ImuDevice.battery1, ref ImuDevice.imu1ax, ref ImuDevice.imu1ay, ref ImuDevice.imu1az, ref ImuDevice.battrey2) == -1)
+        if (ImuDevice.GET_WR_SENSORS_Data(ref ImuDevice.imu0ax, ref ImuDevice.imu0ay, ref ImuDevice.imu0az, ref ImuDevice.battery1, ref ImuDevice.imu1ax, ref ImuDevice.imu1ay, ref ImuDevice.imu1az, ref ImuDevice.battery2) == -1)
         {
           PlayerBody.leftWalkPower = 0.0f;
           PlayerBody.leftWalkPower_p = 0.0f;
@@ -366,7 +366,7 @@ namespace GalbeRio.Window
       while (true)
       {
         int waist_state = 0;
-        ImuDevice.GET_C_SENSORS_Data(ref ImuDevice.SSI, ref ImuDevice.FB, ref waist_state, ref ImuDevice.battrey_Back);
+        ImuDevice.GET_C_SENSORS_Data(ref ImuDevice.SSI, ref ImuDevice.FB, ref waist_state, ref ImuDevice.battery_Back);
         if (waist_state == 1)
           ImuDevice.Waist_mode = true;
         else
@@ -428,17 +428,17 @@ namespace GalbeRio.Window
         waist_battery.Visible = true;
         // ProgressBar.Value throws outside Minimum..Maximum, so the waist reading is clamped to
         // 105..125 first.
-        if (ImuDevice.battrey_Back >= (waist_battery.Maximum))
+        if (ImuDevice.battery_Back >= (waist_battery.Maximum))
         {
           Back_Battery_Info = 125;
         }
-        else if (ImuDevice.battrey_Back <= (waist_battery.Minimum))
+        else if (ImuDevice.battery_Back <= (waist_battery.Minimum))
         {
           Back_Battery_Info = 105;
         }
         else
         {
-          Back_Battery_Info = ImuDevice.battrey_Back;
+          Back_Battery_Info = ImuDevice.battery_Back;
         }
         waist_battery.Value = Back_Battery_Info;
       }
