@@ -49,7 +49,7 @@ namespace VRWalker.Tests
             string dir = Host.TempDir(), sensors = Path.Combine(dir, "sensors.txt");
             File.WriteAllText(sensors, "usb 1\nleft 0 0 8192 115\nright 0 0 8192 120\nwaist 300 60 125\n");
             Environment.SetEnvironmentVariable("COMMON_INTERFACE_FILE", sensors);
-            MainForm.devicesConfigPatch = dir;
+            MainForm.devicesConfigPath = dir;
             // As Program does when the runtime runs on its own: this process is the master.
             GalbeRio.Common.ComUtility.Master_Pid = System.Diagnostics.Process.GetCurrentProcess().Id;
             var form = new MainForm();
@@ -58,14 +58,14 @@ namespace VRWalker.Tests
                 // Wired (one receiver): the walking model reads the sensors itself.
                 Assert.Equal(0, ImuDevice.mode);
                 for (int i = 0; i < 50 && ImuDevice.fb_data != 60; i++) Thread.Sleep(50);
-                Click(form, "setnow_Click");
+                Click(form, "Stationary_Click");
                 Assert.Equal(new[] { "66", "54" }, new[] { WalkTests.Config(dir, "setfront"), WalkTests.Config(dir, "setback") });
                 Assert.Equal(66, ImuDevice.setfront);
                 Click(form, "button_reset_Click");
                 Assert.Equal(new[] { "65", "55" }, new[] { WalkTests.Config(dir, "setfront"), WalkTests.Config(dir, "setback") });
                 // Yaw calibration: realyaw 300 with the headset at 90° (256 units) keeps 44; at 180°, 300 - 512 wraps to 812.
                 MainForm.HMD = 180;
-                Click(form, "skinButton2_Click_1");
+                Click(form, "Calibration_Click");
                 Assert.Equal("812", WalkTests.Config(dir, "yaw"));
                 ((CheckBox)Field(form, "checkBox_BackMode")).Checked = false;
                 Assert.Equal("0", WalkTests.Config(dir, "BackMode_Walk"));
@@ -87,7 +87,7 @@ namespace VRWalker.Tests
                 IntPtr control = (IntPtr)typeof(MainForm).GetField("addr_Control", Any).GetValue(null);
                 MainForm.Copy(System.Text.Encoding.ASCII.GetBytes("START_3_21\0"), control);
                 Click(form, "Update_state_timer_Tick");
-                Assert.True(PlayerBody.isgamestar);
+                Assert.True(PlayerBody.isgamestart);
                 Assert.Equal(new[] { 3, 21 }, new[] { MainForm.GameMode, MainForm.InSteamMode });
                 Assert.Equal("RightHand", typeof(MainForm).GetField("Hand", Any).GetValue(null).ToString());
                 MainForm.Copy(System.Text.Encoding.ASCII.GetBytes("START_3_5\0"), control);
@@ -95,7 +95,7 @@ namespace VRWalker.Tests
                 Assert.Equal("LeftHand", typeof(MainForm).GetField("Hand", Any).GetValue(null).ToString());
                 MainForm.Copy(System.Text.Encoding.ASCII.GetBytes("STOP\0"), control);
                 Click(form, "Update_state_timer_Tick");
-                Assert.False(PlayerBody.isgamestar);
+                Assert.False(PlayerBody.isgamestart);
 
                 SetStatic("GalbeRio.Openvr_Driver", "HMD_Prop_ControllerType_String_Runtime", "indexhmd");
                 var info = new SystemInfo_Form();

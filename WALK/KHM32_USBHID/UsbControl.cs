@@ -357,7 +357,7 @@ namespace KHM32_USBHID
                 // 1 means at least one path opened and HidHandle now holds its handle.
                 if (CT_CreateFile(HIDUSBAddress) != 1)
                 { return false; }
-                int reportLength = GetReportLenth();
+                int reportLength = GetReportLength();
                 // Set before the read loop starts. EndUsbRead clears it, which stops ReadUsbData.
                 Status = true;
                 ReadUsbData(reportLength);
@@ -367,9 +367,9 @@ namespace KHM32_USBHID
         }
 
         /// <summary>
-        /// Get report lenth
+        /// Get report length
         /// </summary>
-        private int GetReportLenth()
+        private int GetReportLength()
         {
             int PreparsedData = -1;
             HidD_GetPreparsedData(HidHandle, ref PreparsedData);
@@ -384,9 +384,9 @@ namespace KHM32_USBHID
         private void EndUsbRead()
         {
             Status = false;
-            Dispost();
+            Dispose();
         }
-        private void Dispost()
+        private void Dispose()
         {
             //releasing the resource
             SetupDiDestroyDeviceInfoList(hDevInfo);
@@ -478,7 +478,7 @@ namespace KHM32_USBHID
                                 {
                                     // The new device may report a different length, so it is read
                                     // again.
-                                    reportLength = GetReportLenth();
+                                    reportLength = GetReportLength();
                                 }
                             }
                             continue;
@@ -502,7 +502,7 @@ namespace KHM32_USBHID
                                 CT_CreateFile(HIDUSBAddress);
                                 if (HidHandle != -1)
                                 {
-                                    reportLength = GetReportLenth();
+                                    reportLength = GetReportLength();
                                 }
                             }
                             continue;
@@ -524,7 +524,7 @@ namespace KHM32_USBHID
                             CT_CreateFile(HIDUSBAddress);
                             if (HidHandle != -1)
                             {
-                                reportLength = GetReportLenth();
+                                reportLength = GetReportLength();
                             }
                         }
                     }

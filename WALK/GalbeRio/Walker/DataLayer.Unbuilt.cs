@@ -159,7 +159,7 @@ namespace GalbeRio.Walker
                 // as one half-written by an editor, is read again on the next pass.
                 try
                 {
-                    LoadXML(MainForm.devicesConfigPatch);
+                    LoadXML(MainForm.devicesConfigPath);
                 }
                 catch (Exception e)
                 {
@@ -194,12 +194,12 @@ namespace GalbeRio.Walker
         //
         // Set the map file
         // 设置地图
-        public void SetMapFile(string tempFileName, string tempName, string tempFileName_Developmeng, string tempName_Development)
+        public void SetMapFile(string tempFileName, string tempName, string tempFileName_Development, string tempName_Development)
         {
             this.fileName = tempFileName;
             this.Name = tempName;
 
-            this.fileName_Development = tempFileName_Developmeng;
+            this.fileName_Development = tempFileName_Development;
             this.Name_Development = tempName_Development;
         }
 
@@ -325,9 +325,9 @@ namespace GalbeRio.Walker
         //
         // Print the Detial
         // 打印
-        public string PrintDetial()
+        public string PrintDetail()
         {
-            return playerBody.PrintDetial();
+            return playerBody.PrintDetail();
         }
     }
 }

@@ -147,7 +147,7 @@ namespace GalbeRio.Walker
                 // editor, is read again on the next pass.
                 try
                 {
-                    LoadXML(MainForm.devicesConfigPatch);
+                    LoadXML(MainForm.devicesConfigPath);
                 }
                 catch (Exception)
                 {
@@ -178,14 +178,14 @@ namespace GalbeRio.Walker
         
 
         //设置配置文件
-        public void SetMapFile(string tempFileName, string tempName, string tempFileName_Developmeng, string tempName_Development)
+        public void SetMapFile(string tempFileName, string tempName, string tempFileName_Development, string tempName_Development)
         {
             //显示器1
             this.fileName = tempFileName;  
             this.Name = tempName;
 
             //显示器2
-            this.fileName_Development = tempFileName_Developmeng ;
+            this.fileName_Development = tempFileName_Development ;
             this.Name_Development = tempName_Development;
         }
 
@@ -298,9 +298,9 @@ namespace GalbeRio.Walker
         }
 
         //打印有用信息
-        public string PrintDetial()
+        public string PrintDetail()
         {
-            return this.playerBody.PrintDetial();
+            return this.playerBody.PrintDetail();
         }
 
         //打印结果信息

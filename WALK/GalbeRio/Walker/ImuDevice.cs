@@ -163,7 +163,7 @@ namespace GalbeRio.Walker
         /// Read once when the type is first used. If the key is missing from the app config,
         /// ConfigurationManager returns null here.
         /// </summary>
-        public static string devicesConfigPatch = ConfigurationManager.AppSettings["devicesConfigPatch"];
+        public static string devicesConfigPath = ConfigurationManager.AppSettings["devicesConfigPatch"];
 
         /// <summary>
         /// Keeping the previous value lets callers react only when the USB state changes, not on
@@ -230,7 +230,7 @@ namespace GalbeRio.Walker
             try
             {
                 var doc = new System.Xml.XmlDocument();
-                doc.Load(GalbeRio.Window.MainForm.devicesConfigPatch);
+                doc.Load(GalbeRio.Window.MainForm.devicesConfigPath);
                 setfront = int.Parse(doc.SelectSingleNode("root/setfront").Attributes["Value"].Value);
                 setback = int.Parse(doc.SelectSingleNode("root/setback").Attributes["Value"].Value);
                 yaw_offset = int.Parse(doc.SelectSingleNode("root/yaw").Attributes["Value"].Value);

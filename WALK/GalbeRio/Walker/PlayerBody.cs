@@ -39,10 +39,10 @@ namespace GalbeRio.Walker
         }
 
         /// <summary>
-        /// Movement locks while no approved game runs; isgamestar is set by START and cleared by STOP.
+        /// Movement locks while no approved game runs; isgamestart is set by START and cleared by STOP.
         /// </summary>
         public static bool RENRITRO_LOCK = true;
-        public static bool isgamestar = false;
+        public static bool isgamestart = false;
         public static double leftWalkPower = 0, leftWalkPower_p = 0;
         public static double rightWalkPower = 0, rightWalkPower_p = 0;
         /// <summary>
@@ -151,7 +151,7 @@ namespace GalbeRio.Walker
                 Action_Status_Dev = 2;
             }
 
-            if (isgamestar && !RENRITRO_LOCK)
+            if (isgamestart && !RENRITRO_LOCK)
             {
                 active = true;
                 Distance_Real += speed * dt;
@@ -175,9 +175,9 @@ namespace GalbeRio.Walker
 
         private static double Square(short v) { return (double)v * v; }
 
-        public string PrintDetial()
+        public string PrintDetail()
         {
-            return "Mode: " + ImuDevice.mode + (isgamestar ? "  game started" : "  game stopped") + (RENRITRO_LOCK ? "  locked" : "  unlocked") + "\r\n" +
+            return "Mode: " + ImuDevice.mode + (isgamestart ? "  game started" : "  game stopped") + (RENRITRO_LOCK ? "  locked" : "  unlocked") + "\r\n" +
                 "Left foot:  " + ImuDevice.imu0ax + ", " + ImuDevice.imu0ay + ", " + ImuDevice.imu0az + "  power " + leftWalkPower.ToString("0.0") + "\r\n" +
                 "Right foot: " + ImuDevice.imu1ax + ", " + ImuDevice.imu1ay + ", " + ImuDevice.imu1az + "  power " + rightWalkPower.ToString("0.0") + "\r\n" +
                 "Waist: yaw " + ImuDevice.SSI + "  front/back " + ImuDevice.FB + (ImuDevice.Waist_mode ? "" : "  (no module)") + "\r\n" +

@@ -19,7 +19,7 @@ namespace GalbeRio.Window
     private static extern System.IntPtr CreateFileMapping(IntPtr hFile, UInt32 lpAttributes, UInt32 flProtect, UInt32 dwMaximumSizeHigh, UInt32 dwMaximumSizeLow, string lpName);
 
     [System.Runtime.InteropServices.DllImport("Kernel32.dll")]
-    private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, UInt32 dwDesiredAccess, UInt32 dwFileOffsetHight, UInt32 dwFileOffsetLow, UInt32 dwNumberOfBytesToMap);
+    private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, UInt32 dwDesiredAccess, UInt32 dwFileOffsetHigh, UInt32 dwFileOffsetLow, UInt32 dwNumberOfBytesToMap);
        
 
     private const int INVALID_HANDLE_VALUE = -1;
@@ -52,7 +52,7 @@ namespace GalbeRio.Window
     public static int Error_Code_Body = 0;
     public static int Error_Code_Foot = 0;
     private static XmlDocument doc = null;
-    public static string devicesConfigPatch = System.Environment.CurrentDirectory;//config檔路徑
+    public static string devicesConfigPath = System.Environment.CurrentDirectory;//config檔路徑
 
     System.Windows.Forms.Timer update_controller_data = new System.Windows.Forms.Timer();
     System.Windows.Forms.Timer update_controller_state = new System.Windows.Forms.Timer();
@@ -105,25 +105,25 @@ namespace GalbeRio.Window
       // directory.
       if (ComUtility.KATIO == ComUtility.KATIO_VERSION.B)//Check KATIO version
       {
-        devicesConfigPatch = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
+        devicesConfigPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\katio_b";
       }
       if (ComUtility.KATIO == ComUtility.KATIO_VERSION.C)
       {
-        devicesConfigPatch = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\katio";
+        devicesConfigPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\katio";
       }
       //先檢查路徑
-      if (Directory.Exists(devicesConfigPatch))
+      if (Directory.Exists(devicesConfigPath))
       {
-        devicesConfigPatch += "\\DevicesConfig.xml";
-        if (!File.Exists(devicesConfigPatch))
+        devicesConfigPath += "\\DevicesConfig.xml";
+        if (!File.Exists(devicesConfigPath))
         {
           //建立一個配置檔
-          DeviceConfig.Create(devicesConfigPatch);
+          DeviceConfig.Create(devicesConfigPath);
         }
       }
       else
       {
-        ComUtility.walk_Log.WriteLog(LogFile.Error, devicesConfigPatch + "    Config Directory Not Found");
+        ComUtility.walk_Log.WriteLog(LogFile.Error, devicesConfigPath + "    Config Directory Not Found");
         // A missing config directory returns here, so the config load, the shared maps, init and
         // the check timers never start.
         return;
@@ -134,7 +134,7 @@ namespace GalbeRio.Window
         doc = new System.Xml.XmlDocument();
         // With no resolver, loading never fetches external DTDs or entities.
         doc.XmlResolver = null;
-        doc.Load(devicesConfigPatch);
+        doc.Load(devicesConfigPath);
         ComUtility.walk_Log.WriteLog(LogFile.Trace, "Config load sucess");
       }
       catch (System.Exception e1)
@@ -148,12 +148,12 @@ namespace GalbeRio.Window
           ComUtility.walk_Log.WriteLog(LogFile.Trace, "Config File Corrupted, Create Again    \r\n");
           // A config that fails to parse is deleted and recreated with defaults, which drops any
           // saved calibration. If that also fails, the form closes and nothing more is started.
-          File.Delete(devicesConfigPatch);
+          File.Delete(devicesConfigPath);
           ComUtility.walk_Log.WriteLog(LogFile.Trace, "Residual Config File Delete Sucess    \r\n");
-          DeviceConfig.Create(devicesConfigPatch);
+          DeviceConfig.Create(devicesConfigPath);
           ComUtility.walk_Log.WriteLog(LogFile.Trace, "Config File Create Sucess \r\n");
 
-          doc.Load(devicesConfigPatch);
+          doc.Load(devicesConfigPath);
           ComUtility.walk_Log.WriteLog(LogFile.Trace, "Config load sucess");
         }
         catch (Exception e2)
@@ -313,7 +313,7 @@ namespace GalbeRio.Window
       ComUtility.walk_Log.WriteLog(LogFile.Trace, "Sensors mode check :" + ImuDevice.mode);
       dataLayer = new DataLayer();
 
-      Runtimestar();
+      RuntimeStart();
       if (ImuDevice.mode == 0)
       {
         imu1battery.Visible = false;
@@ -377,13 +377,13 @@ namespace GalbeRio.Window
     /// Tells the platform process to quit by writing "E" into the RenritroVRPlatform map, after
     /// sending message 6 to the device.
     /// </summary>
-    private void RENRITRO_VRVRPlatform_Close()//退出KATVRplatform程式
+    private void RENRITRO_VRPlatform_Close()//退出KATVRplatform程式
     {
       ImuDevice.SendSingleMessage(6);
 
       System.IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1); //無窮大記憶體
       IntPtr Mapfile_Handle = CreateFileMapping(INVALID_HANDLE_VALUE, 0, PAGE_READWRITE, 0, mapLength, "RenritroVRPlatform");
-      IntPtr Mapper_addr = (IntPtr)0;
+      IntPtr Mapper_addr = IntPtr.Zero;
       Mapper_addr = MapViewOfFile(Mapfile_Handle, FILE_MAP_ALL_ACCESS, 0, 0, 0);
       byte[] SendByte = System.Text.Encoding.Default.GetBytes("E");
       if (Mapper_addr != IntPtr.Zero && SendByte.Length < mapLength)
@@ -397,7 +397,7 @@ namespace GalbeRio.Window
     /// </summary>
     private void Update_state_timer_Tick(object sender, EventArgs e)//更新資料
     {
-      textBox_data.Text = dataLayer.PrintDetial();//顯示資料
+      textBox_data.Text = dataLayer.PrintDetail();//顯示資料
       //如果master process死掉
       try
       {
@@ -405,10 +405,10 @@ namespace GalbeRio.Window
         // platform and exits.
         Process ExistPro = Process.GetProcessById(ComUtility.Master_Pid);
       }
-      catch (System.Exception eeeee)
+      catch (System.Exception ex)
       {
-        RENRITRO_VRVRPlatform_Close();
-        Console.WriteLine(eeeee.ToString());
+        RENRITRO_VRPlatform_Close();
+        Console.WriteLine(ex.ToString());
         Environment.Exit(0);
       }
 
@@ -486,12 +486,12 @@ namespace GalbeRio.Window
 
       string[] GAME_INFO = output_string.Split('_');
       // START_<GameMode>_<InSteamMode> stays in the map and is parsed again on every tick. STOP
-      // only clears isgamestar.
+      // only clears isgamestart.
       if (GAME_INFO.Length >= 3 && GAME_INFO[0] == "START")
       {
-        PlayerBody.isgamestar = true;
-        GameMode = int.Parse(GAME_INFO[1].ToString());
-        InSteamMode = int.Parse(GAME_INFO[2].ToString());
+        PlayerBody.isgamestart = true;
+        GameMode = int.Parse(GAME_INFO[1]);
+        InSteamMode = int.Parse(GAME_INFO[2]);
         // Bits 4..7 of InSteamMode pick the hand. 0x05 gives 0, which is the left hand, and 0x15
         // gives 1, which is the right hand.
         if (((InSteamMode >> 4) % 16) == 0)
@@ -505,23 +505,23 @@ namespace GalbeRio.Window
       }
       if (output_string.TrimEnd('\x0000') == "STOP")
       {
-        PlayerBody.isgamestar = false;
+        PlayerBody.isgamestart = false;
       }
       if (output_string.TrimEnd('\x0000') == "Calibration")
       {
-        skinButton2_Click_1(sender, e);
+        Calibration_Click(sender, e);
         // Overwriting the command with "_" makes each one-shot command run only once.
         Copy(System.Text.Encoding.Default.GetBytes("_" + '\x0000'), addr_Control);
       }
       if (output_string.TrimEnd('\x0000') == "Stationary")
       {
-        setnow_Click(sender, e);
+        Stationary_Click(sender, e);
         Copy(System.Text.Encoding.Default.GetBytes("_" + '\x0000'), addr_Control);
       }
       if (output_string.TrimEnd('\x0000') == "SCalibration")
       {
-        skinButton2_Click_1(sender, e);
-        setnow_Click(sender, e);
+        Calibration_Click(sender, e);
+        Stationary_Click(sender, e);
         Copy(System.Text.Encoding.Default.GetBytes("_" + '\x0000'), addr_Control);
       }
       if (output_string.TrimEnd('\x0000') == "SHOW")
@@ -555,15 +555,15 @@ namespace GalbeRio.Window
     {
       fixed (byte* p = dst)
       {
-        byte* pp = p;
-        byte* sss = (byte*)src;
+        byte* pd = p;
+        byte* ps = (byte*)src;
         int count = dst.Length;
         if (count > mapLength)
           count = (int)mapLength;
         byte c;
         for (int i = 0; i < count; i++)
         {
-          *pp++ = c = *sss++;
+          *pd++ = c = *ps++;
           if (c == '\x0000')
             break;
         }
@@ -578,13 +578,13 @@ namespace GalbeRio.Window
     {
       fixed (byte* pSrc = byteSrc)
       {
-        byte* psrc = (byte*)dst;
-        byte* p = pSrc;
+        byte* pDst = (byte*)dst;
+        byte* ps = pSrc;
         for (int i = 0; i < byteSrc.Length; i++)
         {
-          *psrc = *p;
-          psrc++;
-          p++;
+          *pDst = *ps;
+          pDst++;
+          ps++;
         }
       }
     }
@@ -595,7 +595,7 @@ namespace GalbeRio.Window
     [DllImport("TrackerDll", CallingConvention = CallingConvention.Cdecl)]
     public static extern void Controller_GetYawPitchRoll(ref int index_left, ref int index_right, ref double yaw_left, ref double pitch_left, ref double roll_left, ref double yaw_right, ref double pitch_right, ref double roll_right);
 
-    public void Runtimestar()
+    public void RuntimeStart()
     {
       // Mode 2 sets up the map files but does not start the sensor update thread.
       dataLayer.SetMapFile(".\\RenritroValue.dat", "RenritroValue", ".\\RenritroValue_D.dat", "RenritroValue_D");
@@ -619,7 +619,7 @@ namespace GalbeRio.Window
       }
     }
     //寫入前傾、後傾設定值
-    private void setnow_Click(object sender, EventArgs e)
+    private void Stationary_Click(object sender, EventArgs e)
     {
 
       try
@@ -630,7 +630,7 @@ namespace GalbeRio.Window
         doc.SelectSingleNode("root/setfront").Attributes["Value"].InnerXml = (fbnow + 6).ToString();
         doc.SelectSingleNode("root/setback").Attributes["Value"].InnerXml = (fbnow - 6).ToString();
         //寫入檔案
-        doc.Save(devicesConfigPatch);
+        doc.Save(devicesConfigPath);
         ImuDevice.change_fb();
         ComUtility.walk_Log.WriteLog(LogFile.Trace, "Stationary sucess");
       }
@@ -640,7 +640,7 @@ namespace GalbeRio.Window
       }
     }
     //Yaw correct按鈕
-    private void skinButton2_Click_1(object sender, EventArgs e)
+    private void Calibration_Click(object sender, EventArgs e)
     {
       try
       {
@@ -657,7 +657,7 @@ namespace GalbeRio.Window
         //xml yaw偏移(偏移值：yaw偏移值 = 反三角校正值 - yaw值)
         doc.SelectSingleNode("root/yaw").Attributes["Value"].InnerXml = ((int)_yaw).ToString();
         //寫入檔案
-        doc.Save(devicesConfigPatch);
+        doc.Save(devicesConfigPath);
         ImuDevice.change_fb();
         ComUtility.walk_Log.WriteLog(LogFile.Trace, "Calibration Sucess");
       }
@@ -712,7 +712,7 @@ namespace GalbeRio.Window
     {
       return dataLayer.getBattery2();
     }
-    private void setupForm_Load(object sender, EventArgs e)
+    private void MainForm_Load(object sender, EventArgs e)
     {
       // Both controller timers run every 50 ms and start only once the form has loaded.
       update_controller_data.Tick += new EventHandler(Update_left_data_Tick);
@@ -805,7 +805,7 @@ namespace GalbeRio.Window
         doc.SelectSingleNode("root/BackMode_Walk").Attributes["Value"].InnerXml = (0).ToString();
       }
       //寫入檔案
-      doc.Save(devicesConfigPatch);
+      doc.Save(devicesConfigPath);
     }
 
     private void Button_System_MouseEnter(object sender, EventArgs e)
@@ -833,7 +833,7 @@ namespace GalbeRio.Window
         doc.SelectSingleNode("root/setfront").Attributes["Value"].InnerXml = (65).ToString();
         doc.SelectSingleNode("root/setback").Attributes["Value"].InnerXml = (55).ToString();
         //寫入檔案
-        doc.Save(devicesConfigPatch);
+        doc.Save(devicesConfigPath);
         ImuDevice.change_fb();
         ComUtility.walk_Log.WriteLog(LogFile.Trace, "Reset sucess");
       }
@@ -963,7 +963,7 @@ namespace GalbeRio.Window
       this.button_1.ForeColor = System.Drawing.SystemColors.ControlText;
       this.button_1.Name = "button_1";
       this.button_1.UseVisualStyleBackColor = false;
-      this.button_1.Click += new System.EventHandler(this.setnow_Click);
+      this.button_1.Click += new System.EventHandler(this.Stationary_Click);
       // 
       // button_2
       // 
@@ -972,7 +972,7 @@ namespace GalbeRio.Window
       this.button_2.ForeColor = System.Drawing.SystemColors.ControlText;
       this.button_2.Name = "button_2";
       this.button_2.UseVisualStyleBackColor = false;
-      this.button_2.Click += new System.EventHandler(this.skinButton2_Click_1);
+      this.button_2.Click += new System.EventHandler(this.Calibration_Click);
       // 
       // label4
       // 
@@ -1053,7 +1053,7 @@ namespace GalbeRio.Window
       this.Name = "MainForm";
       this.ShowInTaskbar = false;
       this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-      this.Load += new System.EventHandler(this.setupForm_Load);
+      this.Load += new System.EventHandler(this.MainForm_Load);
       this.ResumeLayout(false);
       this.PerformLayout();
 
