@@ -17,7 +17,7 @@ namespace GalbeRio
         /// </summary>
         private static GalbeRio.Walker.RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_HMD = new Walker.RENRITRO_MemoryMap("VR_DEVICE_INFO_HMD", 1024);
         private static GalbeRio.Walker.RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_L_Controller = new Walker.RENRITRO_MemoryMap("VR_DEVICE_INFO_L_Controller", 1024);
-        private static GalbeRio.Walker.RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_R_COntroller = new Walker.RENRITRO_MemoryMap("VR_DEVICE_INFO_R_Controller", 1024);
+        private static GalbeRio.Walker.RENRITRO_MemoryMap RENRITRO_MemoryMap_VR_Device_R_Controller = new Walker.RENRITRO_MemoryMap("VR_DEVICE_INFO_R_Controller", 1024);
         public static string HMD_Prop_ControllerType_String_Runtime = string.Empty;
         public static string HMD_Prop_ModelNumber_String_Runtime    = string.Empty;
         
@@ -358,7 +358,7 @@ namespace GalbeRio
             // Both hand maps are written on every update, even when detection fails.
             Get_VR_Controller_Device(ref l_type, ref l_Prop_ControllerType_String, ref l_Prop_ModelNumber_String, ref r_type ,ref r_Prop_ControllerType_String, ref r_Prop_ModelNumber_String);
             RENRITRO_MemoryMap_VR_Device_L_Controller.Map_Write(l_type.ToString() + "***" + l_Prop_ControllerType_String + "***" + l_Prop_ModelNumber_String);
-            RENRITRO_MemoryMap_VR_Device_R_COntroller.Map_Write(r_type.ToString() + "***" + r_Prop_ControllerType_String + "***" + r_Prop_ModelNumber_String);
+            RENRITRO_MemoryMap_VR_Device_R_Controller.Map_Write(r_type.ToString() + "***" + r_Prop_ControllerType_String + "***" + r_Prop_ModelNumber_String);
 
 
 
