@@ -3644,8 +3644,7 @@ namespace TORTALIX
         /// </summary>
         private int Vol_Value_Get()
         {
-            int Vol_Value = (int)Vol.MasterVolume;
-            return Vol_Value;
+            return (int)Vol.MasterVolume;
         }
 
         private void Vol_Mute_Set(bool Mute)
@@ -3655,8 +3654,7 @@ namespace TORTALIX
 
         private bool Vol_Mute_Get()
         {
-            bool Vol_Mute = Vol.IsMute;
-            return Vol_Mute;
+            return Vol.IsMute;
         }
         #endregion
 
