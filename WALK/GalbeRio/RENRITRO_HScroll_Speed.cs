@@ -115,7 +115,7 @@ namespace GalbeRio
                     // Integer division truncates: at X 86 on the 172-pixel track, 5 + 1290 / 172 =
                     // 5 + 7 = 12.
                     Value = Min + Slide.Location.X * (Max - Min) / (this.Size.Width - Slide.Width);
-                    Slide_Value.Text = ((float)((float)Value / 10)).ToString("0.0");
+                    Slide_Value.Text = ((float)Value / 10).ToString("0.0");
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace GalbeRio
             // of the track.
             Slide.Location = new Point((value - Min) * (this.Size.Width - Slide.Width) / (Max - Min), 0);
             Value = value;
-            Slide_Value.Text = ((float)((float)Value / 10)).ToString("0.0");
+            Slide_Value.Text = ((float)Value / 10).ToString("0.0");
             return true;
         }
 

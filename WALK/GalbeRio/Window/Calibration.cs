@@ -1,7 +1,5 @@
 using System.Threading;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
-using System.Runtime.Serialization.Formatters.Binary;
 using Valve.VR;
 namespace GalbeRio.Window
 {
