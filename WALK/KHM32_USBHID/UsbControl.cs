@@ -510,9 +510,7 @@ namespace KHM32_USBHID
                         int[] USBBuffer = new int[reportLength];
                         for (int i = 0; i < reportLength; i++)
                         {
-                            // The hex round trip gives back the same value, so each element holds
-                            // 0 to 255.
-                            USBBuffer[i] = Convert.ToByte("0x" + outBuffer[i].ToString("X2"), 16);
+                            USBBuffer[i] = outBuffer[i];
                         }
                         EventTrigger(USBBuffer);
                     }

@@ -194,9 +194,9 @@ namespace GalbeRio.Walker
         {
             if (File.Exists(filePath))
             {
-                XmlDocument doDocument = new XmlDocument();
-                doDocument.Load(filePath);
-                XmlElement xeRoot = doDocument.DocumentElement;
+                XmlDocument document = new XmlDocument();
+                document.Load(filePath);
+                XmlElement xeRoot = document.DocumentElement;
                 //新体感死区
                 foreach (XmlElement xe in xeRoot.GetElementsByTagName("DeadZone"))
                 {
