@@ -1,13 +1,4 @@
-using System;
-using System.Windows.Forms;
-
-
-using System.Collections.Concurrent;
 using GalbeRio.Runtime;
-using System.Runtime.CompilerServices;
-using System.Management;
-using Nefarius.ViGEm.Client.Targets.Xbox360;
-using Nefarius.ViGEm.Client.Targets;
 
 namespace GalbeRio
 {
