@@ -1,9 +1,6 @@
-using SharpDX.XInput;
-using Nefarius.ViGEm.Client;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
-using System.Windows.Forms;
 namespace GalbeRio.Runtime
 {
     public class RENRITRO_MemoryMap
