@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.IO;
 
-using System.Data;
 using System.Diagnostics;
 
 

@@ -4,7 +4,6 @@ using System.Text;
 using System.Threading;
 using System.Runtime.InteropServices;
 using System.IO;
-using System.Data;
 using System.Diagnostics;
 
 namespace TORTALIX
