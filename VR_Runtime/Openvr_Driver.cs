@@ -1,4 +1,3 @@
-using System.Text;
 using Valve.VR;
 
 namespace VR_Runtime
