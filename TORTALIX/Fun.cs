@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text;
 using System.Management;
 using System.Runtime.InteropServices;
@@ -12,7 +11,6 @@ using Valve.VR;
 using System.Net.NetworkInformation;
 using System.Xml;
 using System.Globalization;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using Microsoft.Win32;
 using VR_Runtime;
