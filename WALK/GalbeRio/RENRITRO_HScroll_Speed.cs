@@ -1,6 +1,5 @@
 using GalbeRio.Properties;
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -3,7 +3,6 @@ using static GalbeRio.Openvr_Driver;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace GalbeRio

@@ -1,4 +1,3 @@
-using GalbeRio.Runtime;
 using GalbeRio.Window;
 using Nefarius.ViGEm.Client;
 using Nefarius.ViGEm.Client.Targets;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
-using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 
 namespace KHM32_USBHID
 {

@@ -1,5 +1,3 @@
-using System;
-
 namespace Xinput_Virtual {
     /// <summary>
     /// Type is a plain string; this class neither sets nor checks it.

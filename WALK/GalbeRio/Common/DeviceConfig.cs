@@ -1,4 +1,3 @@
-using GalbeRio.Common;
 using System;
 using System.Xml;
 namespace GalbeRio.Common

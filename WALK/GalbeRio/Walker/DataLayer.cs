@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Xml;
 using System.Windows.Forms;
 using System.Threading;
-using GalbeRio.Walker;
 using GalbeRio.Window;
 
 

@@ -1,12 +1,9 @@
 using GalbeRio.Common;
 using GalbeRio.Walker;
 using System;
-using System.ComponentModel;
 using System.Diagnostics;
-using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
